@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public static class ScreenHelper {
+
+	/// <summary>
+	/// Arguments are fractions of the screen; e.g. tw 0.5 on a 1280-wide screen gives 640 px.
+	/// </summary>
+	public static Rect screenRect(float tx, float ty, float tw, float th)
+	{
+		float x = (float)tx * (float)Screen.width;
+		float y = (float)ty * (float)Screen.height;
+		float w = (float)tw * (float)Screen.width;
+		float h = (float)th * (float)Screen.height;
+		
+		return new Rect(x, y, w, h);
+	}
+}

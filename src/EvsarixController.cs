@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using MiniJSON;
 using Evsarix;
 using Evsarix.AppEvent;
 using Evsarix.Takeover;
@@ -256,7 +255,7 @@ public class EvsarixController : MonoBehaviour
 		while(appEvents.Count>0){
 			// Holds off while the player is in gameplay or busy screens, unless a pause or quit
 			// has cleared the frame waits.
-			while((currentGameState == GameController.gameState.missionSelect 
+			while((currentGameState == GameController.gameState.startMenu 
 			   || currentGameState == GameController.gameState.opening 
 			   || currentGameState == GameController.gameState.playing 
 			   || currentGameState == GameController.gameState.characterStore 
@@ -285,7 +284,7 @@ public class EvsarixController : MonoBehaviour
 		}
 		
 		while(appEventParams.Count>0){
-			while((currentGameState == GameController.gameState.missionSelect 
+			while((currentGameState == GameController.gameState.startMenu 
 			   || currentGameState == GameController.gameState.opening 
 			   || currentGameState == GameController.gameState.playing 
 			   || currentGameState == GameController.gameState.characterStore 
@@ -355,7 +354,7 @@ public class EvsarixController : MonoBehaviour
 		
 		#region virtual store: show product list
 		if(gameState == GameController.gameState.IAP
-		   || gameState == GameController.gameState.missionSelect)
+		   || gameState == GameController.gameState.startMenu)
 		{
 			VirtualStore.QueryProductPackages(new ProductPackageQuery());
 		}
@@ -370,7 +369,7 @@ public class EvsarixController : MonoBehaviour
 		#endregion
 		
 		#region count returns from game
-		if(gameState == GameController.gameState.missionSelect)
+		if(gameState == GameController.gameState.startMenu)
 		{
 			if(lastgameState == GameController.gameState.pauseMenu
 			   || lastgameState == GameController.gameState.gameOver)

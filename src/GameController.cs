@@ -1291,7 +1291,7 @@ public class GameController : MonoBehaviour
 			if (checkStamina) {
 				// The stumble penalty is a fraction of full stamina. The clamp keeps the result
 				// between 0 and the current value.
-				_CurrentStamina = Mathf.Clamp(_CurrentStamina - (GlobalSettings.GetInstance().StaminaPerGame * GlobalSettings.GetInstance().staminaPenaltyOnStumble), 0, _CurrentStamina);
+				_CurrentStamina = Mathf.Clamp(_CurrentStamina - (GlobalSettings.GetInstance().staminaPerGame * GlobalSettings.GetInstance().staminaPenaltyOnStumble), 0, _CurrentStamina);
 			}
 		}
 	}

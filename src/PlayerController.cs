@@ -277,7 +277,7 @@ public class PlayerController : MonoBehaviour {
 				_deathTimeOut -= Time.deltaTime;
 				if (_deathTimeOut <= 0) {
 					currentAction = PlayerAction.dead;
-					raiseEvent(PlayerEventType.playerDied, this);
+					raiseEvent(PlayerEventType.death, this);
 					// Removed from the controller's list before Destroy so the controller stops
 					// referring to this runner on later frames.
 					gameController.playerControllers.Remove(this);

@@ -85,7 +85,7 @@ public class ReferralController : MonoBehaviour, IEvsarixCallback, Evsarix.Faceb
 	}
 
 	void OnGameStateChanged (GameController.gameState lastgameState,GameController.gameState gameState) {
-		if( gameState == GameController.gameState.MainMenu )
+		if( gameState == GameController.gameState.startMenu )
 			checkReferral();
 		
 	}
@@ -93,7 +93,7 @@ public class ReferralController : MonoBehaviour, IEvsarixCallback, Evsarix.Faceb
 	private void Update() {
 
 		if( !WasThereConnection && IsThereConnection || d_test ) {
-			if( GameController.GetInstance().currentGameState == GameController.gameState.MainMenu ) {
+			if( GameController.GetInstance().currentGameState == GameController.gameState.startMenu ) {
 				checkReferral();
 				
 			}

@@ -1,0 +1,5 @@
+public enum GameControlType
+{
+	Swipe,
+	Button
+}

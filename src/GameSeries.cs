@@ -1,0 +1,5 @@
+public enum GameSeries
+{
+	Football,
+	Other
+}

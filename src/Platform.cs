@@ -1,0 +1,5 @@
+public enum Platform
+{
+	Google,
+	Amazon
+}

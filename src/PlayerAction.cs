@@ -1,0 +1,9 @@
+public enum PlayerAction
+{
+	running,
+	jumping,
+	ducking,
+	stumble,
+	dying,
+	dead
+}

@@ -1,0 +1,7 @@
+public enum PlayerEventType
+{
+	death,
+	CellMessage,
+	playerStumbled,
+	stateChange
+}

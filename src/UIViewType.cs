@@ -1,0 +1,28 @@
+public enum UIViewType
+{
+	None,
+	Title,
+	Options,
+	Stats,
+	Mission,
+	Store,
+	CharacterStore,
+	LeaderBoard,
+	FBRanking,
+	DailyBonus,
+	IAP,
+	AddEnergy,
+	LostLiveNotification,
+	MissionClear,
+	NotEnoughCoins,
+	NotEnoughGems,
+	Referral,
+	Referral_friend,
+	Referral_success,
+	TransitionVideo,
+	Update,
+	askQuestion,
+	PopUp,
+	GameOver,
+	Pause
+}

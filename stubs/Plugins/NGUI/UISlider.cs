@@ -1,0 +1,13 @@
+// Stand-in for NGUI 2.x UISlider (headless: the value only).
+using UnityEngine;
+
+public class UISlider : MonoBehaviour
+{
+	float mValue = 1f;
+
+	public float sliderValue
+	{
+		get { return mValue; }
+		set { mValue = Mathf.Clamp01(value); }
+	}
+}

@@ -152,34 +152,25 @@ public class CharacterShopController : MonoBehaviour
 	/// </summary>
 	private void showCharacter()
 	{
-		hideCharacter();
+		removeShownCharacter();
 
 		CharPricingInfo info = getCharPricing()[_charIndex];
-		GameObject holder = GameController.GetInstance().playerHolder;
-		List<Transform> runners = new List<Transform>();
-		foreach(Transform t in holder.transform)
-		{
-			if(!t.name.Contains("Ball"))
-			{
-				runners.Add(t);
-			}
-		}
-
+		GameController gc = GameController.GetInstance();
 		GameObject go = (GameObject)Instantiate(findCharacterPrefab(info.charType));
 		go.name = info.charType;
 		_shownCharacter = go.GetComponent<PlayerController>();
 		_shownCharacter.isShopCharacter = true;
-		go.transform.parent = holder.transform;
+		go.transform.parent = gc.playerHolder.transform;
 		go.transform.localPosition = Vector3.zero;
 		go.transform.localRotation = Quaternion.Euler(shownCharacterRotation);
 		setShirt(go, PlayerData.GetCharacterShirt(info.charType));
-		_shownInHolder = holder;
+		_shownInHolder = gc.playerHolder;
 
-		foreach(Transform t in runners)
+		foreach(PlayerController pc in gc.playerControllers)
 		{
-			t.gameObject.SetActive(false);
-			t.parent = null;
-			t.parent = holder.transform;
+			pc.gameObject.SetActive(false);
+			pc.transform.parent = null;
+			pc.transform.parent = gc.playerHolder.transform;
 		}
 
 		if(nameLabel != null)
@@ -199,19 +190,28 @@ public class CharacterShopController : MonoBehaviour
 		{
 			return;
 		}
-		Destroy(_shownCharacter.gameObject);
-		_shownCharacter = null;
+		removeShownCharacter();
 
 		// When the runners were rebuilt meanwhile, the old holder goes with its runners.
-		GameObject holder = GameController.GetInstance().playerHolder;
-		if(holder == _shownInHolder)
+		GameController gc = GameController.GetInstance();
+		if(gc.playerHolder == _shownInHolder)
 		{
-			foreach(PlayerController pc in GameController.GetInstance().playerControllers)
+			foreach(PlayerController pc in gc.playerControllers)
 			{
 				pc.gameObject.SetActive(true);
 			}
 		}
 		_shownInHolder = null;
+	}
+
+	private void removeShownCharacter()
+	{
+		if(_shownCharacter != null)
+		{
+			_shownCharacter.transform.parent = null;
+			Destroy(_shownCharacter.gameObject);
+			_shownCharacter = null;
+		}
 	}
 
 	private GameObject findCharacterPrefab(string charType)

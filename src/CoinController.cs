@@ -40,13 +40,11 @@ public class CoinController : MonoBehaviour
 
 	void Update()
 	{
-		if (_taken || PlayerMovement.instance == null || GameController.GetInstance() == null)
-			return;
-		if (GameController.GetInstance().currentGameState != GameController.gameState.playing)
+		if (_taken || GameController.GetInstance().currentGameState != GameController.gameState.playing)
 			return;
 
 		PlayerController player = PlayerMovement.instance.GetActivePlayerController();
-		if (player == null || player.currentAction == PlayerAction.dying || player.currentAction == PlayerAction.dead)
+		if (player.currentAction == PlayerAction.dying || player.currentAction == PlayerAction.dead)
 			return;
 
 		// The runner's middle, half a unit above its feet.

@@ -477,6 +477,11 @@ public class PlayerMovement : MonoBehaviour
 		{
 			_pendingDirection = _currentDirection;
 		}
+		// A boost steers itself round the turns.
+		if (_isBoosting && _currentCell.isTurn)
+		{
+			_pendingDirection = validExit();
+		}
 
 		if (!string.IsNullOrEmpty(_currentCell.cellMessage))
 		{

@@ -76,12 +76,11 @@ public class PowerupsController : MonoBehaviour
 
 	void Update()
 	{
-		GameController gc = GameController.GetInstance();
-		if (gc == null || gc.currentGameState != GameController.gameState.playing || PlayerMovement.instance == null)
+		if (GameController.GetInstance().currentGameState != GameController.gameState.playing)
 			return;
 
 		PlayerController player = PlayerMovement.instance.GetActivePlayerController();
-		if (player == null || player.currentAction == PlayerAction.dying || player.currentAction == PlayerAction.dead)
+		if (player.currentAction == PlayerAction.dying || player.currentAction == PlayerAction.dead)
 			return;
 
 		foreach (KeyValuePair<RoadCell, GameObject> p in _powerups)

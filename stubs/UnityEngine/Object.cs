@@ -111,11 +111,7 @@ namespace UnityEngine
 			{
 				if (p.from is Behaviour b) ((Behaviour)p.to)._enabled = b._enabled;
 				for (Type type = p.from.GetType(); type != null && !EngineBases.Contains(type); type = type.BaseType)
-					foreach (FieldInfo f in type.GetFields(Fields))
-					{
-						if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-						f.SetValue(p.to, CopyValue(f.GetValue(p.from), map));
-					}
+					foreach (FieldInfo f in type.GetFields(Fields)) CopyField(f, p.from, p.to, map);
 			}
 			Engine.RunActivation(newRoot, () => { }, true);
 			return (Object)map[original];
@@ -151,6 +147,17 @@ namespace UnityEngine
 			return dst;
 		}
 
+		// Delegates and collections other than arrays and List<T> (which Unity does not serialize) keep the copy's
+		// own constructor-made value when it has one; everything else is copied by CopyValue.
+		static void CopyField(FieldInfo f, object from, object to, Dictionary<object, object> map)
+		{
+			object value = f.GetValue(from);
+			bool unserialized = typeof(Delegate).IsAssignableFrom(f.FieldType)
+				|| (value is IEnumerable && !(value is Object) && !(value is string) && !(value is Array) && !(value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>)));
+			if (unserialized && (f.GetValue(to) != null || value is Delegate)) return;
+			f.SetValue(to, CopyValue(value, map));
+		}
+
 		static object CopyValue(object value, Dictionary<object, object> map)
 		{
 			if (value == null) return null;
@@ -176,11 +183,11 @@ namespace UnityEngine
 			}
 			if (t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly && !(t.Namespace ?? "").StartsWith("System") && !typeof(Delegate).IsAssignableFrom(t))
 			{
-				object copy = RuntimeHelpers.GetUninitializedObject(t);
+				object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 				map[value] = copy;
 				for (Type type = t; type != null && type != typeof(object); type = type.BaseType)
-					foreach (FieldInfo f in type.GetFields(Fields))
-						f.SetValue(copy, typeof(Delegate).IsAssignableFrom(f.FieldType) ? null : CopyValue(f.GetValue(value), map));
+					foreach (FieldInfo f in type.GetFields(Fields)) CopyField(f, value, copy, map);
 				return copy;
 			}
 			return value;

@@ -227,7 +227,8 @@ public static class Scene
 
 		#region managers
 		Root("EvsarixController").AddComponent<EvsarixController>();
-		Root("FBLeaderboardController").AddComponent<FBLeaderboardController>();
+		GameObject fb = Root("FBLeaderboardController");
+		fb.AddComponent<FBLeaderboardController>();
 		Root("PurchaseController").AddComponent<PurchaseController>();
 		MissionsController missions = Root("MissionsController").AddComponent<MissionsController>();
 		MultipleChoiceController mcc = Root("MultipleChoiceController").AddComponent<MultipleChoiceController>();
@@ -429,6 +430,9 @@ public static class Scene
 		Button(GuiEvents.GuiEventType.MainMenu, board);
 		Transform fbList = Panel(UIViewType.FBRanking, ui, GameController.gameState.facebookList).transform;
 		Button(GuiEvents.GuiEventType.MainMenu, fbList);
+		UIButtonMessage scores = Child("FB Scores", fbList).AddComponent<UIButtonMessage>();
+		scores.target = fb;
+		scores.functionName = "getScores";
 
 		// Daily bonus / win prize
 		Transform daily = Panel(UIViewType.DailyBonus, ui, GameController.gameState.dailyBonus).transform;
@@ -564,17 +568,26 @@ public static class Scene
 		return s;
 	}
 
+	static ReferralRewardInfo Reward(ReferralReward reward, int friends)
+	{
+		ReferralRewardInfo r = new ReferralRewardInfo();
+		r.reward = reward;
+		r.friends = friends;
+		return r;
+	}
+
 	static void BuildReferral(Transform ui)
 	{
 		Transform view = View(UIViewType.Referral, ui).transform;
-		ReferralController rc = view.gameObject.AddComponent<ReferralController>();
+		GameObject controller = Root("ReferralController");
+		ReferralController rc = controller.AddComponent<ReferralController>();
 		rc.uil_referralCode = Label("ReferralCode", view);
 		rc.codeEnterSet = Child("CodeEnterSet", view);
 		rc.nonCodeEnterSet = Child("NonCodeEnterSet", view);
 		UIInput field = Child("CodeInput", rc.codeEnterSet.transform).AddComponent<UIInput>();
 		rc.inputLabel = Label("CodeInputLabel", field.transform);
 		field.label = rc.inputLabel;
-		field.eventReceiver = view.gameObject;
+		field.eventReceiver = controller;
 		rc.inputLabelInput = field;
 		rc.uil_fdNum = Label("FriendNumber", view);
 		rc.uil_fd_label = Label("FriendLabel", view);
@@ -584,10 +597,15 @@ public static class Scene
 		rc.rewardDescription = Label("RewardDescription", view);
 		rc.friend3 = Child("Friend3", view);
 		rc.friend5 = Child("Friend5", view);
-		rc.rewardStatus = new GameObject[] { Child("RewardStatus0", view), Child("RewardStatus1", view) };
+		rc.rewards = new ReferralRewardInfo[] { Reward(ReferralReward.Gem_1, 1), Reward(ReferralReward.cha_duck, 3), Reward(ReferralReward.cha_ox, 5), Reward(ReferralReward.Coin_1000, 10) };
+		rc.rewardStatus = new GameObject[rc.rewards.Length];
+		for (int i = 0; i < rc.rewards.Length; i++)
+		{
+			rc.rewardStatus[i] = Child("RewardStatus" + i, view);
+		}
 		Button(GuiEvents.GuiEventType.RemoveView, view);
 		UIButtonMessage share = Child("Share", view).AddComponent<UIButtonMessage>();
-		share.target = view.gameObject;
+		share.target = controller;
 		share.functionName = "shareFB";
 
 		Transform success = View(UIViewType.Referral_success, ui).transform;

@@ -21,7 +21,7 @@ public static class Show
 			+ " (top " + menu.GetTopView() + ")");
 		sb.AppendLine("Coins " + PlayerData.currency + ", gems " + PlayerData.gems + ", energy " + PlayerData.energy + ", high score " + PlayerData.highestScore);
 		PlayerMovement pm = PlayerMovement.instance;
-		if (pm != null && pm.currentCell != null)
+		if (pm != null && pm.currentCell != null && gc.currentGameState != GameController.gameState.startMenu)
 		{
 			sb.AppendLine("Run: score " + gc.currentScore + ", distance " + pm.distanceTravelled + ", coins " + gc.currentCoins
 				+ ", lives " + gc.lifeLeft + ", stamina " + gc._CurrentStamina.ToString("0") + ", speed " + pm.playerSpeed.ToString("0.0")

@@ -36,13 +36,37 @@ public class CellCollider
 	public string splatSound = string.Empty;
 
 	private RoadCell _cell;
+	/// <summary>
+	/// A near miss stumbles once a pass, however many frames it spans.
+	/// </summary>
+	private bool _nearMissTaken;
 
 	public CellCollider(RoadCell cell)
 	{
 		_cell = cell;
 	}
 
+	/// <summary>
+	/// Readies the collider for a new pass, when its cell is laid again.
+	/// </summary>
+	public void reset()
+	{
+		_nearMissTaken = false;
+	}
+
 	public PlayerController.playerCollisionResult getCollisionResult(PlayerController player)
+	{
+		PlayerController.playerCollisionResult result = test(player);
+		if (result == PlayerController.playerCollisionResult.NoJumpGapOnlyJust || result == PlayerController.playerCollisionResult.noLeanStumble)
+		{
+			if (_nearMissTaken)
+				return PlayerController.playerCollisionResult.none;
+			_nearMissTaken = true;
+		}
+		return result;
+	}
+
+	private PlayerController.playerCollisionResult test(PlayerController player)
 	{
 		PlayerMovement m = player.transform.parent.GetComponent<PlayerMovement>();
 		float p = m.cellProgress;

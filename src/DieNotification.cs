@@ -6,11 +6,14 @@ using UnityEngine;
 public class DieNotification : MonoBehaviour
 {
 	/// <summary>
-	/// Set once a continue is used in this run; TapToStart clears it.
+	/// Set when a free continue (the video, or the question continue) is used in this run: the
+	/// next loss of the last runner then ends the run. Continues paid with coins or gems can be
+	/// bought again at a higher price. TapToStart clears it.
 	/// </summary>
 	public static bool isContinued;
 
 	public UILabel continuePriceLabel;
+	public GameObject continueCoinButton;
 	public GameObject continueVideoButton;
 	public IAPBtn continueIAPBtn;
 
@@ -20,8 +23,10 @@ public class DieNotification : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the price of this continue, the video button only when a continue video is served,
-	/// and the IAP button (set to the pack that covers the shortfall) only when the balance is short.
+	/// A continue is offered only when the last runner is lost (GameController's continue brings
+	/// back all three): the price, the coin button, the video button while a continue video is
+	/// served, and the IAP button (set to the pack that covers the shortfall) when the balance is
+	/// short. Otherwise only the close button goes on with the next runner.
 	/// </summary>
 	void refresh()
 	{
@@ -31,17 +36,23 @@ public class DieNotification : MonoBehaviour
 			return;
 		}
 
+		bool canContinue = gameController.lifeLeft == 0;
 		if(continuePriceLabel != null)
 		{
 			continuePriceLabel.text = gameController.getContinuePrice().ToString();
+			continuePriceLabel.gameObject.SetActive(canContinue);
+		}
+		if(continueCoinButton != null)
+		{
+			continueCoinButton.SetActive(canContinue);
 		}
 		if(continueVideoButton != null)
 		{
-			continueVideoButton.SetActive(EvsarixController.GetInstance().HasContinueVideoAds());
+			continueVideoButton.SetActive(canContinue && EvsarixController.GetInstance().HasContinueVideoAds());
 		}
 		if(continueIAPBtn != null)
 		{
-			bool isShort = !gameController.hasEnoughToContinue();
+			bool isShort = canContinue && !gameController.hasEnoughToContinue();
 			if(isShort)
 			{
 				gameController.setContinueIAPBtn(continueIAPBtn);
@@ -60,11 +71,6 @@ public class DieNotification : MonoBehaviour
 	/// </summary>
 	public void ContinueByCoin()
 	{
-		GameController gameController = GameController.GetInstance();
-		gameController.guiEvent(GuiEvents.GuiEventType.Continue);
-		if(gameController.currentGameState == GameController.gameState.playing)
-		{
-			isContinued = true;
-		}
+		GameController.GetInstance().guiEvent(GuiEvents.GuiEventType.Continue);
 	}
 }

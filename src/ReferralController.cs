@@ -223,11 +223,18 @@ public class ReferralController : MonoBehaviour, IEvsarixCallback, Evsarix.Faceb
 						
 			PlayerData.referredFriends++;
 
+			List<ReferralReward> granted = new List<ReferralReward>();
 			for(int i = 0 ;i<rewards.Length ; i++) {
 				if( PlayerData.referredFriends == rewards[i].friends ){
 					receiveReward(rewards[i].reward);
+					granted.Add(rewards[i].reward);
 				}
 			}
+
+			if( OnReferralReward != null )
+				OnReferralReward(granted);
+			if( OnNewFriends != null )
+				OnNewFriends(1);
 			
 			updateReferralStatus();
 		} else {

@@ -353,6 +353,7 @@ public class RoadController : MonoBehaviour
 		cell.tutorialIndex = 0;
 		cell.tutorialDirection = cell.direction;
 		cell.coinObject = null;
+		cell.cellCollider.reset();
 		cell.transform.position = _nextPosition;
 		cell.mesh.transform.localPosition = Vector3.zero;
 		cell.mesh.transform.rotation = RoadCell.GetMeshOrientation(cell.direction, type, _subSet);

@@ -54,6 +54,9 @@ public class UILocalizeWithFont : MonoBehaviour
         if (lbl != null)
         {
             lbl.text = val;
+            UIFont font;
+            if (LocalizedFontSettings.Fonts.TryGetValue(loc.currentLanguage, out font))
+                lbl.font = font;
         }
         else if (sp != null)
         {

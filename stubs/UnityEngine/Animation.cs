@@ -5,60 +5,48 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+	public enum WrapMode { Default, Once, Loop }
 
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
 		public WrapMode wrapMode = WrapMode.Default;
 
-		public AnimationClip() { }
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
 	}
 
 	[Serializable]
 	public class AnimationState
 	{
-		internal Animation _owner;
 		internal bool _playing;
 		public AnimationClip clip;
 		public string name;
 		public float time;
 		public float speed = 1f;
 		public WrapMode wrapMode = WrapMode.Default;
-		public int layer;
-		public bool enabled { get { return _playing; } set { _playing = value; } }
 
 		public float length { get { return clip == null ? 0f : clip.length; } }
-		public float weight { get { return _playing ? 1f : 0f; } set { } }
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
+		public float weight { get { return _playing ? 1f : 0f; } }
+		public float normalizedTime { get { return length > 0f ? time / length : 0f; } }
 
 		internal WrapMode EffectiveWrap
 		{
 			get
 			{
 				if (wrapMode != WrapMode.Default) return wrapMode;
-				if (_owner != null && _owner.wrapMode != WrapMode.Default) return _owner.wrapMode;
 				if (clip != null && clip.wrapMode != WrapMode.Default) return clip.wrapMode;
 				return WrapMode.Once;
 			}
 		}
 	}
 
+	// Plays its clip on its first frame (playAutomatically); a crossfade switches at once.
 	public class Animation : Behaviour, IEnumerable
 	{
 		internal List<AnimationState> _states = new List<AnimationState>();
 		internal List<string> _queue = new List<string>();
 		internal bool _autoPlayed;
 		public AnimationClip clip;
-		public bool playAutomatically = true;
-		public WrapMode wrapMode = WrapMode.Default;
 
 		public AnimationState this[string name]
 		{
@@ -70,15 +58,12 @@ namespace UnityEngine
 			AnimationState s = this[newName];
 			if (s == null)
 			{
-				s = new AnimationState { _owner = this, name = newName };
+				s = new AnimationState { name = newName };
 				_states.Add(s);
 			}
 			s.clip = clip;
 			if (this.clip == null) this.clip = clip;
 		}
-
-		public void RemoveClip(string clipName) { _states.RemoveAll(s => s.name == clipName); }
-		public void RemoveClip(AnimationClip clip) { _states.RemoveAll(s => s.clip == clip); }
 
 		public AnimationClip GetClip(string name)
 		{
@@ -96,19 +81,7 @@ namespace UnityEngine
 			return s != null && s._playing;
 		}
 
-		public bool Play() { return Play(PlayMode.StopSameLayer); }
-
-		public bool Play(PlayMode mode)
-		{
-			if (clip == null) return false;
-			AnimationState s = _states.Find(x => x.clip == clip);
-			if (s == null) { AddClip(clip, clip.name); s = this[clip.name]; }
-			return Play(s.name, mode);
-		}
-
-		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-
-		public bool Play(string animation, PlayMode mode)
+		public bool Play(string animation)
 		{
 			AnimationState s = this[animation];
 			if (s == null) return false;
@@ -119,19 +92,13 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-		public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f) { Play(animation); }
+		public void CrossFade(string animation, float fadeLength = 0.3f) { Play(animation); }
 
-		public AnimationState PlayQueued(string animation) { return CrossFadeQueued(animation, 0f, QueueMode.CompleteOthers); }
-		public AnimationState CrossFadeQueued(string animation) { return CrossFadeQueued(animation, 0.3f, QueueMode.CompleteOthers); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength) { return CrossFadeQueued(animation, fadeLength, QueueMode.CompleteOthers); }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue)
+		public AnimationState CrossFadeQueued(string animation)
 		{
 			AnimationState s = this[animation];
 			if (s == null) return null;
-			if (queue == QueueMode.PlayNow || !isPlaying) Play(animation);
+			if (!isPlaying) Play(animation);
 			else _queue.Add(animation);
 			return s;
 		}
@@ -142,16 +109,6 @@ namespace UnityEngine
 			_queue.Clear();
 		}
 
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null) { s._playing = false; s.time = 0f; }
-		}
-
-		public void Rewind() { foreach (AnimationState s in _states) s.time = 0f; }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
-		public void Sample() { }
-
 		public IEnumerator GetEnumerator() { return _states.ToArray().GetEnumerator(); }
 
 		internal override void EngineTick(float dt)
@@ -159,21 +116,21 @@ namespace UnityEngine
 			if (!_autoPlayed)
 			{
 				_autoPlayed = true;
-				if (playAutomatically && clip != null && !isPlaying) Play();
+				if (clip != null && !isPlaying)
+				{
+					AnimationState auto = _states.Find(x => x.clip == clip);
+					if (auto == null) { AddClip(clip, clip.name); auto = this[clip.name]; }
+					Play(auto.name);
+				}
 			}
 			foreach (AnimationState s in _states.ToArray())
 			{
 				if (!s._playing) continue;
 				s.time += dt * s.speed;
-				WrapMode mode = s.EffectiveWrap;
-				if ((mode == WrapMode.Once) && (s.speed >= 0f ? s.time >= s.length : s.time <= 0f))
+				if (s.EffectiveWrap == WrapMode.Once && (s.speed >= 0f ? s.time >= s.length : s.time <= 0f))
 				{
 					s._playing = false;
 					s.time = 0f;
-				}
-				else if (mode == WrapMode.ClampForever)
-				{
-					s.time = Mathf.Clamp(s.time, 0f, s.length);
 				}
 			}
 			if (_queue.Count > 0 && !isPlaying)
@@ -191,11 +148,8 @@ namespace UnityEngine
 	{
 		public float time;
 		public float value;
-		public float inTangent;
-		public float outTangent;
 
-		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
-		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
 	[Serializable]
@@ -203,31 +157,10 @@ namespace UnityEngine
 	{
 		Keyframe[] _keys;
 
-		public WrapMode preWrapMode = WrapMode.ClampForever;
-		public WrapMode postWrapMode = WrapMode.ClampForever;
-
-		public AnimationCurve() { _keys = new Keyframe[0]; }
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-		public Keyframe[] keys
+		public AnimationCurve(params Keyframe[] keys)
 		{
-			get { return (Keyframe[])_keys.Clone(); }
-			set
-			{
-				_keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-				Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time));
-			}
-		}
-
-		public int length { get { return _keys.Length; } }
-		public Keyframe this[int index] { get { return _keys[index]; } }
-
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-		public int AddKey(Keyframe key)
-		{
-			List<Keyframe> l = new List<Keyframe>(_keys) { key };
-			keys = l.ToArray();
-			return Array.FindIndex(_keys, k => k.time == key.time);
+			_keys = (Keyframe[])keys.Clone();
+			Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time));
 		}
 
 		public float Evaluate(float time)
@@ -251,11 +184,6 @@ namespace UnityEngine
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
 			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return Linear(timeStart, valueStart, timeEnd, valueEnd);
 		}
 	}
 }

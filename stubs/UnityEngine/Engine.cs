@@ -14,7 +14,7 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, double>> _destroyQueue = new List<KeyValuePair<Object, double>>();
 		static readonly Dictionary<(Type, string), MethodInfo[]> _methods = new Dictionary<(Type, string), MethodInfo[]>();
 		static bool _inStep;
-		internal static double _time;
+		static double _time;
 		const double Eps = 1e-5;
 
 		class InvokeEntry
@@ -22,7 +22,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string name;
 			public double due;
-			public float repeat;
 		}
 
 		#region Player loop
@@ -31,10 +30,8 @@ namespace UnityEngine
 			_inStep = true;
 			try
 			{
-				float dt = deltaTime * Time.timeScale;
-				_time += dt;
-				Time.deltaTime = dt;
-				Time.unscaledDeltaTime = deltaTime;
+				_time += deltaTime;
+				Time.deltaTime = deltaTime;
 				Time.time = (float)_time;
 				Time.frameCount++;
 				Input.BeginFrame();
@@ -62,7 +59,7 @@ namespace UnityEngine
 					if (!_invokes.Contains(e)) continue;
 					if (e.owner._destroyed) { _invokes.Remove(e); continue; }
 					if (_time < e.due - Eps) continue;
-					if (e.repeat > 0f) e.due += e.repeat; else _invokes.Remove(e);
+					_invokes.Remove(e);
 					CallMessage(e.owner, e.name, null);
 				}
 
@@ -70,7 +67,7 @@ namespace UnityEngine
 				{
 					if (!go.activeInHierarchy) continue;
 					foreach (Component c in go._components.ToArray())
-						if (!c._destroyed && !(c is MonoBehaviour) && (!(c is Behaviour b) || b._enabled)) c.EngineTick(dt);
+						if (!c._destroyed && !(c is MonoBehaviour) && (!(c is Behaviour b) || b._enabled)) c.EngineTick(deltaTime);
 				}
 
 				foreach (MonoBehaviour mb in Behaviours(objs))
@@ -107,10 +104,8 @@ namespace UnityEngine
 			_destroyQueue.Clear();
 			_time = 0;
 			Time.deltaTime = 0f;
-			Time.unscaledDeltaTime = 0f;
 			Time.time = 0f;
 			Time.frameCount = 0;
-			Time.timeScale = 1f;
 			Input.Reset();
 			Application.isQuitRequested = false;
 			Application.openedUrls.Clear();
@@ -142,7 +137,7 @@ namespace UnityEngine
 			return r;
 		}
 
-		static List<GameObject> Subtree(GameObject root)
+		internal static List<GameObject> Subtree(GameObject root)
 		{
 			List<GameObject> r = new List<GameObject>();
 			AddSubtree(root, r);
@@ -266,7 +261,7 @@ namespace UnityEngine
 
 		#region Messages
 		// Calls the instance method of that name (public or not, most derived first); one parameter gets arg.
-		internal static object CallMessage(MonoBehaviour mb, string name, object arg, bool unused = false)
+		internal static object CallMessage(MonoBehaviour mb, string name, object arg)
 		{
 			MethodInfo m = FindMethod(mb.GetType(), name, arg);
 			if (m == null) return null;
@@ -400,36 +395,22 @@ namespace UnityEngine
 				if (c.owner == (object)mb && which(c)) Finish(c);
 		}
 
-		internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour mb, string name, float time)
 		{
-			_invokes.Add(new InvokeEntry { owner = mb, name = name, due = _time + time, repeat = repeat });
+			_invokes.Add(new InvokeEntry { owner = mb, name = name, due = _time + time });
 		}
 
 		internal static void CancelInvokes(MonoBehaviour mb, string name)
 		{
 			_invokes.RemoveAll(e => e.owner == (object)mb && (name == null || e.name == name));
 		}
-
-		internal static bool IsInvoking(MonoBehaviour mb, string name)
-		{
-			return _invokes.Exists(e => e.owner == (object)mb && (name == null || e.name == name));
-		}
 		#endregion
 	}
 
 	public sealed class Time
 	{
-		static readonly System.Diagnostics.Stopwatch _clock = System.Diagnostics.Stopwatch.StartNew();
-
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
 		public static int frameCount { get; internal set; }
-		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static float fixedTime { get { return time; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float realtimeSinceStartup { get { return (float)_clock.Elapsed.TotalSeconds; } }
 	}
 }

@@ -12,14 +12,9 @@ namespace UnityEngine
 		static int _nextId = 1;
 		internal int _instanceId = _nextId++;
 		internal bool _destroyed;
-		internal bool _dontDestroyOnLoad;
 		string _name = "";
 
-		public Object() { }
-
 		public virtual string name { get { return _name; } set { _name = value ?? ""; } }
-
-		public int GetInstanceID() { return _instanceId; }
 
 		public override string ToString() { return _destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
@@ -47,10 +42,9 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj, t); }
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object target) { if (!(target is null)) target._dontDestroyOnLoad = true; }
+		// There is one scene and no level loading: nothing to keep.
+		public static void DontDestroyOnLoad(Object target) { }
 
 		public static Object[] FindObjectsOfType(Type type)
 		{
@@ -71,16 +65,8 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
-		}
-
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, true, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 	}
 
 	// Deep copy of a hierarchy for Object.Instantiate.
@@ -122,7 +108,6 @@ namespace UnityEngine
 			GameObject dst = new GameObject(src.name);
 			dst._activeSelf = src._activeSelf;
 			dst.tag = src.tag;
-			dst.layer = src.layer;
 			map[src] = dst;
 			map[src.transform] = dst.transform;
 			if (parent != null)

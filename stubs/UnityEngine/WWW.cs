@@ -13,18 +13,17 @@ namespace UnityEngine
 		static readonly object _lock = new object();
 
 		public static string Proxy;
-		public static float TimeoutSeconds = 10f;
+		const float TimeoutSeconds = 10f;
 
+		readonly string _url;
 		readonly Task _task;
 		byte[] _bytes = new byte[0];
 		string _error;
 		Texture2D _texture;
 
-		public string url { get; private set; }
-
 		public WWW(string url)
 		{
-			this.url = url;
+			_url = url;
 			_task = Fetch(url);
 		}
 
@@ -68,27 +67,20 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return _task.IsCompleted; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return isDone ? _error : null; } }
 		public byte[] bytes { get { return isDone ? _bytes : new byte[0]; } }
 		public string text { get { return isDone ? System.Text.Encoding.UTF8.GetString(_bytes) : ""; } }
 
+		// A blank texture named after the URL (no image decoding).
 		public Texture2D texture
 		{
 			get
 			{
-				if (_texture == null)
-				{
-					_texture = new Texture2D(0, 0) { name = url };
-					_texture.LoadImage(bytes);
-				}
+				if (_texture == null) _texture = new Texture2D { name = _url };
 				return _texture;
 			}
 		}
 
 		public void Dispose() { }
-
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
 	}
 }

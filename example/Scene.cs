@@ -471,7 +471,7 @@ public static class Scene
 		DieNotification dn = lost.AddComponent<DieNotification>();
 		dn.continuePriceLabel = Label("ContinuePrice", lost.transform);
 		dn.continueVideoButton = Button(GuiEvents.GuiEventType.ContinueVideo, lost.transform);
-		Button(GuiEvents.GuiEventType.ContinueCoin, lost.transform);
+		dn.continueCoinButton = Button(GuiEvents.GuiEventType.ContinueCoin, lost.transform);
 		Button(GuiEvents.GuiEventType.CloseDieNotification, lost.transform);
 		dn.continueIAPBtn = IAPButton("IAP Continue", IAPBtn.IAPType.Pack1, lost.transform);
 		gc.dieNotification = dn;

@@ -31,6 +31,7 @@ public class EvsarixController : MonoBehaviour
 	
 	
 	private EvsarixCallback _callback;
+	private EvsarixLogCallback _logCallback = new EvsarixLogCallback();
 	
 	public bool showPromo = false;
 	int promoCount = 0;
@@ -457,6 +458,8 @@ public class EvsarixController : MonoBehaviour
 		// Removed first so that repeated game inits do not register the callback twice.
 		Evsarix.Evsarix.RemoveCallback(_callback);
 		Evsarix.Evsarix.AddCallback (_callback);
+		Evsarix.Evsarix.RemoveCallback(_logCallback);
+		Evsarix.Evsarix.AddCallback (_logCallback);
 		
 		Takeovers.ShowBuiltinUI = true;
 		#endregion

@@ -1508,6 +1508,10 @@ public class GameController : MonoBehaviour
 					pc.InvisibleForTime(2);
 				}
 			}
+			else if (GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().canContinue)
+			{
+				changeGameState(gameState.askForContinue);
+			}
 			else
 			{
 				Debug.Log("robin to mission report");

@@ -449,7 +449,7 @@ public static class Scene
 		Transform gameOver = Panel(UIViewType.GameOver, ui, GameController.gameState.gameOver, GameController.gameState.missionReport).transform;
 		gc.gameoverDeathReason = Label("DeathReason", gameOver);
 		gc.gameOverDeathPic = Sprite("DeathPic", gameOver);
-		Button(GuiEvents.GuiEventType.TapToStart, gameOver);
+		gc.playAgainButton = Button(GuiEvents.GuiEventType.CharStoreToStart, gameOver);
 		Button(GuiEvents.GuiEventType.BackMenuFromGameOver, gameOver);
 		Button(GuiEvents.GuiEventType.IAP, gameOver);
 		Button(GuiEvents.GuiEventType.Store, gameOver);
@@ -464,7 +464,6 @@ public static class Scene
 		gc.winPrizeButtonSprite = win.AddComponent<UISprite>();
 		win.AddComponent<TweenColor>();
 		gc.tournamentResultButton = Child("TournamentResult", gameOver);
-		gc.playAgainButton = gameOver.FindChild("TapToStart").gameObject;
 
 		// The lost-life popup
 		GameObject lost = View(UIViewType.LostLiveNotification, ui);

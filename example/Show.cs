@@ -30,7 +30,7 @@ public static class Show
 				+ ", next turn " + pm.pendingDirection);
 			RoadController road = RoadController.GetInstance();
 			int at = road.cells.IndexOf(pm.currentCell);
-			sb.AppendLine("Road ahead: " + string.Join(", ", road.cells.Skip(at + 1).Take(6).Select(c => c.type + (c.coinObject != null ? "*" : ""))));
+			sb.AppendLine("Road ahead: " + string.Join(", ", road.cells.Skip(at + 1).Take(6).Select(c => c.type + (c.type == RoadCell.cellType.L_Tile ? ">" + c.exitDirection : "") + (c.coinObject != null ? "*" : ""))));
 		}
 		sb.Append("Labels:");
 		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)).Cast<UILabel>())

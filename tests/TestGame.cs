@@ -1,6 +1,7 @@
 // Runs the example's scene in-process as a user would: a fresh engine and saves, statics reset as a
 // Unity domain reload would, commands through Program.Run, and a log that fails the test on an exception.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
@@ -19,9 +20,8 @@ public sealed class TestGame : IDisposable
 	public TestGame(Action<GameCharSceneInfo> configure = null)
 	{
 		Engine.Reset();
-		ReloadStatics(typeof(GameController).Assembly);
-		ReloadStatics(typeof(Localization).Assembly);
 		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+		ReloadStatics(typeof(GameController).Assembly, typeof(Localization).Assembly);
 		if (!_webStarted)
 		{
 			WebStandIn.Start();
@@ -83,14 +83,15 @@ public sealed class TestGame : IDisposable
 	/// <summary>
 	/// Static fields back to their initial values, as entering play mode in Unity does.
 	/// </summary>
-	static void ReloadStatics(Assembly assembly)
+	static void ReloadStatics(params Assembly[] assemblies)
 	{
-		foreach (Type t in assembly.GetTypes())
+		List<Type> types = new List<Type>();
+		foreach (Assembly a in assemblies)
 		{
-			if (t.IsGenericTypeDefinition)
-			{
-				continue;
-			}
+			types.AddRange(Array.FindAll(a.GetTypes(), t => !t.IsGenericTypeDefinition));
+		}
+		foreach (Type t in types)
+		{
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
 				if (!f.IsLiteral && !f.IsInitOnly)
@@ -98,6 +99,9 @@ public sealed class TestGame : IDisposable
 					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 				}
 			}
+		}
+		foreach (Type t in types)
+		{
 			if (t.TypeInitializer != null)
 			{
 				DynamicMethod rerun = new DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);

@@ -39,10 +39,9 @@ public class FacebookReferralTests
 	[Fact]
 	public void HighScoreIsPendingUntilLoginThenPostedAndCleared()
 	{
-		using (TestGame t = new TestGame())
+		using (TestGame t = new TestGame(info => info.canContinue = false))
 		{
-			t.Run("click TapToStart", "wait 3");
-			t.Game.toMissionReport();
+			t.PlayToGameOver();
 			Assert.True(PlayerData.highestScore > 0);
 			Assert.Equal(PlayerData.highestScore, PlayerData.pendToPostHighestScore);
 			string log = t.Run("click BackMenuFromGameOver", "click FBRanking", "click FB Scores", "wait 0.2");

@@ -71,6 +71,23 @@ public sealed class TestGame : IDisposable
 		return condition();
 	}
 
+	/// <summary>
+	/// Starts a run and lets every runner die at the road's first turn, closing each lost-life popup.
+	/// </summary>
+	public void PlayToGameOver()
+	{
+		Run("click TapToStart");
+		while (Game.currentGameState != GameController.gameState.gameOver)
+		{
+			Assert.True(RunUntil(() => MenuController.GetInstance().ContainsView(UIViewType.LostLiveNotification)
+				|| Game.currentGameState == GameController.gameState.gameOver, 60));
+			if (Game.currentGameState != GameController.gameState.gameOver)
+			{
+				Run("click CloseDieNotification");
+			}
+		}
+	}
+
 	public void Dispose()
 	{
 		string log = Log;

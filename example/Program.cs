@@ -132,7 +132,7 @@ public static class Program
 	public static bool Click(string name)
 	{
 		GameObject go = GameObject.Find(name);
-		if (go == null)
+		if (go == null || (go.GetComponent<Collider>() != null && !go.GetComponent<Collider>().enabled))
 		{
 			Console.WriteLine("No visible button: " + name);
 			return false;

@@ -226,7 +226,8 @@ public static class Scene
 		#endregion
 
 		#region managers
-		Root("EvsarixController").AddComponent<EvsarixController>();
+		GameObject evsarix = Root("EvsarixController");
+		evsarix.AddComponent<EvsarixController>().showPromo = true;
 		GameObject fb = Root("FBLeaderboardController");
 		fb.AddComponent<FBLeaderboardController>();
 		Root("PurchaseController").AddComponent<PurchaseController>();
@@ -289,6 +290,12 @@ public static class Scene
 			GameController.gameState.askForContinue, GameController.gameState.transitionVideo).transform;
 		Button(GuiEvents.GuiEventType.Pause, hud);
 		Button(GuiEvents.GuiEventType.LeftCamera, hud);
+		foreach (string ahead in new string[] { "1000", "2500" })
+		{
+			UIButtonMessage b = Child("Ahead" + ahead, hud).AddComponent<UIButtonMessage>();
+			b.target = gc.gameObject;
+			b.functionName = "boost" + ahead;
+		}
 		gc.puMagnet = PowerupIcon("Magnet", "magnetLabel", hud, out gc.tc_Magnet);
 		gc.puInvis = PowerupIcon("Invisible", "invisLabel", hud, out gc.tc_Invis);
 		gc.puBoost = PowerupIcon("Boost", "boostLabel", hud, out gc.tc_Boost);
@@ -372,7 +379,13 @@ public static class Scene
 		Button(GuiEvents.GuiEventType.Resume, pause);
 		Button(GuiEvents.GuiEventType.MainMenu, pause);
 		Button(GuiEvents.GuiEventType.Restart, pause);
-		gc.d_resumeTween = Child("ResumeCountDown", hud, false).AddComponent<TweenScale>();
+		// The resume countdown: its tween, played on Resume, unpauses when it ends.
+		GameObject unpause = Button(GuiEvents.GuiEventType.Unpause, hud);
+		gc.d_resumeTween = unpause.AddComponent<TweenScale>();
+		gc.d_resumeTween.enabled = false;
+		gc.d_resumeTween.duration = 3;
+		gc.d_resumeTween.eventReceiver = unpause;
+		gc.d_resumeTween.callWhenFinished = "OnClick";
 
 		// Options, stats, missions
 		Transform options = Panel(UIViewType.Options, ui, GameController.gameState.options).transform;
@@ -525,7 +538,9 @@ public static class Scene
 		Button(GuiEvents.GuiEventType.IAPPop, iapView);
 		Transform addEnergy = View(UIViewType.AddEnergy, ui).transform;
 		gc.addEnergyPackage = Child("AddEnergyPackage", addEnergy);
-		Button(GuiEvents.GuiEventType.AddEnergy, gc.addEnergyPackage.transform);
+		UIButtonMessage energyVideo = Child("Energy Video", gc.addEnergyPackage.transform).AddComponent<UIButtonMessage>();
+		energyVideo.target = evsarix;
+		energyVideo.functionName = "ShowVideoReplenishEnergy";
 		gc.addEnergyByCoinButton = Button(GuiEvents.GuiEventType.ReplenishEnergyCoin, addEnergy);
 		Button(GuiEvents.GuiEventType.RemoveView, addEnergy);
 		Transform transition = View(UIViewType.TransitionVideo, ui).transform;

@@ -40,6 +40,10 @@ public class CellCollider
 	/// A near miss stumbles once a pass, however many frames it spans.
 	/// </summary>
 	private bool _nearMissTaken;
+	/// <summary>
+	/// The runner was upright inside a cut stretch's grace: a lean now comes late.
+	/// </summary>
+	private bool _uprightInCut;
 
 	public CellCollider(RoadCell cell)
 	{
@@ -52,6 +56,7 @@ public class CellCollider
 	public void reset()
 	{
 		_nearMissTaken = false;
+		_uprightInCut = false;
 	}
 
 	public PlayerController.playerCollisionResult getCollisionResult(PlayerController player)
@@ -139,13 +144,26 @@ public class CellCollider
 	}
 
 	/// <summary>
-	/// side: -1 left, 1 right is cut away between start and end.
+	/// side: -1 left, 1 right is cut away between start and end. Upright within the grace the
+	/// runner may still lean, and only stumbles; upright past it the runner falls.
 	/// </summary>
 	private PlayerController.playerCollisionResult cut(float p, float start, float end, int side, int lean, bool airborne)
 	{
-		if (p < start || p >= end || airborne || lean == -side)
+		if (p < start || p >= end)
+		{
+			_uprightInCut = false;
 			return PlayerController.playerCollisionResult.none;
-		return p < start + LEAN_GRACE ? PlayerController.playerCollisionResult.noLeanStumble : PlayerController.playerCollisionResult.noLean;
+		}
+		if (airborne)
+			return PlayerController.playerCollisionResult.none;
+		if (lean == -side)
+			return _uprightInCut ? PlayerController.playerCollisionResult.noLeanStumble : PlayerController.playerCollisionResult.none;
+		if (p < start + LEAN_GRACE)
+		{
+			_uprightInCut = true;
+			return PlayerController.playerCollisionResult.none;
+		}
+		return PlayerController.playerCollisionResult.noLean;
 	}
 
 	private PlayerController.playerCollisionResult bomb(float p, int side, int lean, bool clears)

@@ -1631,6 +1631,8 @@ public class GameController : MonoBehaviour
 				changeGameState(gameState.playing);
 			} else {
 				changeGameState(gameState.resumeCountDown);
+				d_resumeTween.Reset();
+				d_resumeTween.Play(true);
 			}
 			SetGUIStates();
 			break;

@@ -488,9 +488,10 @@ public class PlayerMovement : MonoBehaviour
 			active.raiseEvent(PlayerEventType.CellMessage, active);
 		}
 
-		if (_currentCell.tutorialIndex > 0)
+		// A step seen is kept at once, so a run that is never finished does not show it again.
+		if (_currentCell.tutorialIndex > 0 && RoadTutorialController.TriggerTutorialIfNotShownYet(_currentCell.tutorialIndex, _currentCell.tutorialDirection))
 		{
-			RoadTutorialController.TriggerTutorialIfNotShownYet(_currentCell.tutorialIndex, _currentCell.tutorialDirection);
+			RoadTutorialController.SaveTutorialsDone();
 		}
 	}
 

@@ -72,6 +72,12 @@ public class PowerupsController : MonoBehaviour
 	void Awake()
 	{
 		_instance = this;
+		GameController.OnPrepareRun += onPrepareRun;
+	}
+
+	void OnDestroy()
+	{
+		GameController.OnPrepareRun -= onPrepareRun;
 	}
 
 	void Update()
@@ -101,6 +107,18 @@ public class PowerupsController : MonoBehaviour
 
 	#endregion
 
+	#region Events
+
+	/// <summary>
+	/// A run lays a new road, whose first minCellsBetween tiles carry no power-up, as on the first road.
+	/// </summary>
+	private void onPrepareRun()
+	{
+		_cellsSinceLast = 0;
+	}
+
+	#endregion
+
 	#region Public
 
 	public void attachPowerupToCell(RoadCell cell)
@@ -113,6 +131,11 @@ public class PowerupsController : MonoBehaviour
 		if (!GameController.GetInstance().checkStamina)
 		{
 			types.Remove(PowerupType.Stamina);
+		}
+		// A mega coin gives coins only from its first upgrade level on.
+		if (GameController.PowerupMagaCoin == 0)
+		{
+			types.Remove(PowerupType.MegaCoin);
 		}
 		if (types.Count == 0)
 			return;

@@ -30,6 +30,7 @@ public sealed class TestGame : IDisposable
 		WWW.Proxy = WebStandIn.ProxyUrl;
 		Console.SetOut(_out);
 		_out.GetStringBuilder().Clear();
+		UnityEngine.Random.seed = 1;
 		Scene.Build();
 		if (configure != null)
 		{
@@ -76,12 +77,21 @@ public sealed class TestGame : IDisposable
 	/// </summary>
 	public void PlayToGameOver()
 	{
-		Run("click TapToStart");
+		Run(Game.currentGameState == GameController.gameState.gameOver ? "click CharStoreToStart" : "click TapToStart");
+		MenuController menu = MenuController.GetInstance();
 		while (Game.currentGameState != GameController.gameState.gameOver)
 		{
-			Assert.True(RunUntil(() => MenuController.GetInstance().ContainsView(UIViewType.LostLiveNotification)
-				|| Game.currentGameState == GameController.gameState.gameOver, 60));
-			if (Game.currentGameState != GameController.gameState.gameOver)
+			Assert.True(RunUntil(() => menu.ContainsView(UIViewType.LostLiveNotification) || menu.ContainsView(UIViewType.askQuestion)
+				|| menu.ContainsView(UIViewType.TransitionVideo) || Game.currentGameState == GameController.gameState.gameOver, 60));
+			if (menu.ContainsView(UIViewType.askQuestion))
+			{
+				Run("click AnswerQuestionA", "wait 1.5");
+			}
+			else if (menu.ContainsView(UIViewType.TransitionVideo))
+			{
+				Run("click BackTransitionVideo");
+			}
+			else if (Game.currentGameState != GameController.gameState.gameOver)
 			{
 				Run("click CloseDieNotification");
 			}

@@ -492,6 +492,7 @@ public static class Scene
 		gc.continuePrice = 100;
 		gc.continueCurrencyType = CurrencyType.Coin;
 		gc.checkStamina = true;
+		gc.checkEnergy = true;
 
 		// The in-run quiz
 		GameObject askView = View(UIViewType.askQuestion, ui);

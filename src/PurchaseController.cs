@@ -119,58 +119,15 @@ public class PurchaseController : MonoBehaviour
 	/// </summary>
 	public bool tryBuyWinPrize()
 	{
-		return pay(CurrencyType.Coin, winPrizePrice, OnPurchaseStoreNotEnoughCoins, OnPurchaseStoreNotEnoughGems);
-	}
-
-	public bool tryBuyCharacter(CurrencyType currency, int price)
-	{
-		return pay(currency, price, OnPurchasedCharNotEnoughCoins, OnPurchasedCharNotEnoughGems);
-	}
-
-	public bool tryBuyUpgrade(CurrencyType currency, int price)
-	{
-		return pay(currency, price, OnPurchaseUpgradeNotEnoughCoins, OnPurchaseUpgradeNotEnoughGems);
-	}
-
-	public bool tryBuyStoreItem(CurrencyType currency, int price)
-	{
-		return pay(currency, price, OnPurchaseStoreNotEnoughCoins, OnPurchaseStoreNotEnoughGems);
-	}
-
-	public bool tryBuyPowerup(CurrencyType currency, int price)
-	{
-		return pay(currency, price, OnPurchasePowerUpNotEnoughCoins, OnPurchasePowerUpNotEnoughGems);
-	}
-
-	/// <summary>
-	/// Takes price in coins or gems when the balance covers it; otherwise raises the matching
-	/// not-enough event and returns false.
-	/// </summary>
-	private bool pay(CurrencyType currency, int price, Action notEnoughCoins, Action notEnoughGems)
-	{
-		if(currency == CurrencyType.Gem)
+		if(PlayerData.currency < winPrizePrice)
 		{
-			if(PlayerData.gems < price)
+			if(OnPurchaseStoreNotEnoughCoins != null)
 			{
-				if(notEnoughGems != null)
-				{
-					notEnoughGems();
-				}
-				return false;
-			}
-			PlayerData.gems -= price;
-			return true;
-		}
-
-		if(PlayerData.currency < price)
-		{
-			if(notEnoughCoins != null)
-			{
-				notEnoughCoins();
+				OnPurchaseStoreNotEnoughCoins();
 			}
 			return false;
 		}
-		PlayerData.currency -= price;
+		PlayerData.currency -= winPrizePrice;
 		return true;
 	}
 	#endregion

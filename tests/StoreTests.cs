@@ -288,28 +288,6 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void InGameBuysTakeThePriceOrOpenTheirNotEnoughView()
-	{
-		using (TestGame t = new TestGame())
-		{
-			PurchaseController pc = PurchaseController.GetInstance();
-			PlayerData.currency = 600;
-			PlayerData.gems = 2;
-			Assert.True(pc.tryBuyPowerup(CurrencyType.Coin, 500));
-			Assert.True(pc.tryBuyCharacter(CurrencyType.Gem, 2));
-			Assert.Equal(100, PlayerData.currency);
-			Assert.Equal(0, PlayerData.gems);
-			Assert.False(Has(UIViewType.NotEnoughCoins) || Has(UIViewType.NotEnoughGems));
-
-			Assert.False(pc.tryBuyUpgrade(CurrencyType.Coin, 101));
-			Assert.Equal(UIViewType.NotEnoughCoins, MenuController.GetInstance().GetTopView());
-			Assert.False(pc.tryBuyStoreItem(CurrencyType.Gem, 1));
-			Assert.Equal(UIViewType.NotEnoughGems, MenuController.GetInstance().GetTopView());
-			Assert.Equal(100, PlayerData.currency);
-		}
-	}
-
-	[Fact]
 	public void PayPerActionMilestonesAreReportedOnce()
 	{
 		using (TestGame t = new TestGame(info => { info.canContinue = false; UnityEngine.Random.seed = 3; }))

@@ -295,6 +295,7 @@ public static class Scene
 			UIButtonMessage b = Child("Ahead" + ahead, hud).AddComponent<UIButtonMessage>();
 			b.target = gc.gameObject;
 			b.functionName = "boost" + ahead;
+			b.gameObject.AddComponent<AheadButton>().type = ahead == "1000" ? StoreUtil.UtilityType.Ahead1000 : StoreUtil.UtilityType.Ahead2500;
 		}
 		gc.puMagnet = PowerupIcon("Magnet", "magnetLabel", hud, out gc.tc_Magnet);
 		gc.puInvis = PowerupIcon("Invisible", "invisLabel", hud, out gc.tc_Invis);

@@ -261,14 +261,12 @@ public class CoinsPowerupsTests
 		using (TestGame t = new TestGame())
 		{
 			PlayerData.utilsAhead1000 = 2;
-			PlayerData.utilsAhead2500 = 1;
-			var shown = new List<string>();
-			GameController.OnAhead1000Visible += v => shown.Add("1000 " + v);
-			GameController.OnAhead2500Visible += v => shown.Add("2500 " + v);
-			t.Run("click TapToStart", "wait 1.1");
-			Assert.Equal(new[] { "2500 True", "1000 True" }, shown);
+			Assert.Contains("No visible button", t.Run("click TapToStart", "click Ahead1000"));
+			t.Run("wait 1.1");
+			Assert.NotNull(GameObject.Find("Ahead1000"));
+			Assert.Null(GameObject.Find("Ahead2500"));
 			t.Run("click Ahead1000");
-			Assert.Equal(new[] { "2500 True", "1000 True", "1000 False", "2500 False" }, shown);
+			Assert.Null(GameObject.Find("Ahead1000"));
 			Assert.Equal(1, PlayerData.utilsAhead1000);
 			Assert.True(t.Game.ahead1000Active && PlayerMovement.instance.isBoosting);
 		}

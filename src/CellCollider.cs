@@ -12,26 +12,26 @@ using UnityEngine;
 [Serializable]
 public class CellCollider
 {
-	public const float GAP_START = 0.4f;
-	public const float GAP_END = 0.6f;
-	public const float OBSTACLE_START = 0.45f;
-	public const float OBSTACLE_END = 0.55f;
+	private const float GAP_START = 0.4f;
+	private const float GAP_END = 0.6f;
+	private const float OBSTACLE_START = 0.45f;
+	private const float OBSTACLE_END = 0.55f;
 	/// <summary>
 	/// Jump height (fraction of playerJumpHeight) that clears a wall, a bar or a bomb.
 	/// </summary>
-	public const float CLEAR_HEIGHT = 0.3f;
+	private const float CLEAR_HEIGHT = 0.3f;
 	/// <summary>
 	/// A lean given this late into a cut stretch only stumbles.
 	/// </summary>
-	public const float LEAN_GRACE = 0.06f;
+	private const float LEAN_GRACE = 0.06f;
 	/// <summary>
 	/// Landing in a gap this soon (seconds) after a jump is a jump that fell short.
 	/// </summary>
-	public const float ALMOST_TIME = 0.25f;
+	private const float ALMOST_TIME = 0.25f;
 	/// <summary>
 	/// A jump landing within this much of its end just past a gap only just made it.
 	/// </summary>
-	public const float ONLY_JUST_JUMP_LEFT = 0.05f;
+	private const float ONLY_JUST_JUMP_LEFT = 0.05f;
 
 	public string splatSound = string.Empty;
 
@@ -132,7 +132,7 @@ public class CellCollider
 	/// Height of a jump as a fraction of playerJumpHeight, from the jump left (1 at take-off, 0 on
 	/// the ground), on the same curve PlayerController lifts the runner by.
 	/// </summary>
-	public static float JumpHeight(float jumpLeft)
+	private static float JumpHeight(float jumpLeft)
 	{
 		if (jumpLeft <= 0)
 			return 0;

@@ -9,7 +9,6 @@ public class CharacterShopController : MonoBehaviour
 {
 	private static CharacterShopController _instance;
 
-	public GameObject shopRoot;
 	public UILabel nameLabel;
 	public UILabel priceLabel;
 	public Vector3 shownCharacterRotation = new Vector3(0, 180, 0);
@@ -79,10 +78,6 @@ public class CharacterShopController : MonoBehaviour
 			return;
 		}
 		_isShopEnabled = enable;
-		if(shopRoot != null)
-		{
-			shopRoot.SetActive(enable);
-		}
 
 		if(enable)
 		{

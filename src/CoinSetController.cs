@@ -1,16 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// On the root of a pooled coin-set prefab: binds the set to the road cell it lies on and shows
-/// its coins again each time the pool hands it out.
+/// On the root of a pooled coin-set prefab: when the set is laid on a road cell (the cell keeps
+/// it as its coinObject, through which CoinsController.releaseCoins gives it back), its coins show
+/// again.
 /// </summary>
 public class CoinSetController : MonoBehaviour
 {
-	private RoadCell _cell;
-
 	public void init(RoadCell cell)
 	{
-		_cell = cell;
 		foreach (CoinController coin in GetComponentsInChildren<CoinController>(true))
 		{
 			coin.reset();

@@ -16,8 +16,8 @@ public class EvsarixCallback : IEvsarixCallback, ITakeoverCallback, IPurchaseSta
 	/// </summary>
 	public static bool watchedVideoAd;
 
-	public const int earnCoinsVideoReward = 500;
-	public const int energyVideoReward = 5;
+	private const int earnCoinsVideoReward = 500;
+	private const int energyVideoReward = 5;
 
 	#region TakeoverListener
 	public void OnTakeoverRequestStart(TakeoverEvent takeoverEvent)

@@ -254,7 +254,7 @@ public class EvsarixController : MonoBehaviour
 		// Events are sent last-in first-out, because each pass takes the end of the list. Plain
 		// events are all sent before any events with parameters.
 		while(appEvents.Count>0){
-			// Holds off while the player is in gameplay or busy screens, unless a pause or quit
+			// Holds off while the player is on the title, in gameplay or busy screens, unless a pause or quit
 			// has cleared the frame waits.
 			while((currentGameState == GameController.gameState.startMenu 
 			   || currentGameState == GameController.gameState.opening 
@@ -375,7 +375,7 @@ public class EvsarixController : MonoBehaviour
 			if(lastgameState == GameController.gameState.pauseMenu
 			   || lastgameState == GameController.gameState.gameOver)
 			{
-				// Counts returns to mission select from a pause or a game over. It starts from
+				// Counts returns to the title from a pause or a game over. It starts from
 				// PlayerData.totalGames in onGameInit.
 				sf ++;
 			}

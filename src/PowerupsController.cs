@@ -25,10 +25,6 @@ public class PowerupsController : MonoBehaviour
 
 	#region Variables
 
-	/// <summary>
-	/// Model of a power-up; a plain object named after the type is used when unset.
-	/// </summary>
-	public GameObject powerupPrefab;
 
 	public List<PowerupType> powerupTypes = new List<PowerupType>() {
 		PowerupType.Boost,
@@ -141,9 +137,7 @@ public class PowerupsController : MonoBehaviour
 			return;
 
 		PowerupType type = types[UnityEngine.Random.Range(0, types.Count)];
-		GameObject go = powerupPrefab != null ? Instantiate(powerupPrefab) as GameObject : new GameObject();
-		go.name = "Powerup " + type;
-		go.SetActive(true);
+		GameObject go = new GameObject("Powerup " + type);
 		go.transform.position = cell.mesh.transform.position + Vector3.up * height;
 		go.transform.parent = cell.transform;
 

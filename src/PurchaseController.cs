@@ -92,7 +92,7 @@ public class PurchaseController : MonoBehaviour
 		}
 	}
 
-	public void receiveGems(int amount, string msg)
+	private void receiveGems(int amount, string msg)
 	{
 		if(OnGemReceived != null)
 		{

@@ -151,7 +151,7 @@ public class RoadCell : MonoBehaviour
 		return Quaternion.Euler(0, angle, 0);
 	}
 
-	public static float Angle(cellDirection d)
+	private static float Angle(cellDirection d)
 	{
 		return 90f * (int)d;
 	}
@@ -177,7 +177,7 @@ public class RoadCell : MonoBehaviour
 		return (cellDirection)(((int)d + 1) % 4);
 	}
 
-	public static cellDirection Opposite(cellDirection d)
+	private static cellDirection Opposite(cellDirection d)
 	{
 		return (cellDirection)(((int)d + 2) % 4);
 	}

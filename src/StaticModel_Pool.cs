@@ -8,7 +8,6 @@ using System.Collections.Generic;
 public class StaticModel_Pool
 {
 	private List<IPoolItem> _items = new List<IPoolItem>();
-	private GameObject _prefab;
 
 	public List<IPoolItem> items
 	{
@@ -17,7 +16,6 @@ public class StaticModel_Pool
 
 	public void initialise(int count, GameObject prefab)
 	{
-		_prefab = prefab;
 		for (int i = 0; i < count; i++)
 		{
 			GameObject go = Object.Instantiate(prefab) as GameObject;

@@ -4,10 +4,10 @@
 /// </summary>
 public static class StorePowerup
 {
-	public const int INVISIBILITY_BASE_DISTANCE = 300;
-	public const int INVISIBILITY_DISTANCE_PER_LEVEL = 100;
-	public const int MAGNET_BASE_DISTANCE = 300;
-	public const int MAGNET_DISTANCE_PER_LEVEL = 100;
+	private const int INVISIBILITY_BASE_DISTANCE = 300;
+	private const int INVISIBILITY_DISTANCE_PER_LEVEL = 100;
+	private const int MAGNET_BASE_DISTANCE = 300;
+	private const int MAGNET_DISTANCE_PER_LEVEL = 100;
 
 	public static int GetInvisibilityDistance()
 	{

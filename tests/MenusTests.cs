@@ -337,11 +337,11 @@ public class MenusTests
 		using (TestGame t = new TestGame())
 		{
 			t.Run("click Options");
-			DialogController.Click("Quit");
-			DialogController.Click("Cancel");
+			GameController.onDialogClicked("Quit");
+			GameController.onDialogClicked("Cancel");
 			Assert.False(Application.isQuitRequested);
 			t.Run("click MainMenu");
-			DialogController.Click("Quit");
+			GameController.onDialogClicked("Quit");
 			Assert.True(Application.isQuitRequested);
 		}
 	}

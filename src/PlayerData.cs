@@ -110,9 +110,14 @@ public static class PlayerData
 		set { PlayerPrefs.SetString("achievedMissions", value); }
 	}
 
+	private static string[] achievedMissionList()
+	{
+		return achievedMissions.Split(new string[] { MISSION_SEPARATOR }, StringSplitOptions.RemoveEmptyEntries);
+	}
+
 	public static bool isMissionAchieved(string missionKey)
 	{
-		return Array.IndexOf(achievedMissions.Split(new string[] { MISSION_SEPARATOR }, StringSplitOptions.RemoveEmptyEntries), missionKey) >= 0;
+		return Array.IndexOf(achievedMissionList(), missionKey) >= 0;
 	}
 
 	public static void setMissionAchieved(string missionKey)
@@ -125,7 +130,7 @@ public static class PlayerData
 
 	public static int getAchievedMissionCount()
 	{
-		return achievedMissions.Split(new string[] { MISSION_SEPARATOR }, StringSplitOptions.RemoveEmptyEntries).Length;
+		return achievedMissionList().Length;
 	}
 
 	public static bool lastTimeHaveSentAchievement

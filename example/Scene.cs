@@ -352,7 +352,11 @@ public static class Scene
 		for (int i = 0; i < 2; i++)
 		{
 			GameObject f = Child("StaminaFlyOff" + i, stamina.transform);
-			stamina.flyOff.Add(f.AddComponent<TweenTransform>());
+			TweenTransform fly = f.AddComponent<TweenTransform>();
+			fly.enabled = false;
+			fly.eventReceiver = stamina.gameObject;
+			fly.callWhenFinished = "startSliderAnimation";
+			stamina.flyOff.Add(fly);
 			stamina.flyOffTweenColor.Add(f.AddComponent<TweenColor>());
 			UIButtonTween bt = f.AddComponent<UIButtonTween>();
 			bt.tweenTarget = f;
@@ -364,6 +368,10 @@ public static class Scene
 		stamina.ps_SliderBarStar = Child("StaminaStar", stamina.transform).AddComponent<ParticleSystem>();
 		stamina.ps_SliderBarStarLayout = Child("StaminaStarLayout", stamina.transform).AddComponent<ParticleSystem>();
 		stamina.addEff = Child("StaminaAddEff", stamina.transform).AddComponent<TweenScale>();
+
+		RoadTutorialHint hint = Child("RoadTutorial", hud).AddComponent<RoadTutorialHint>();
+		hint.label = Label("RoadTutorialHint", hint.transform);
+		hint.label.gameObject.SetActive(false);
 
 		InputController input = Root("InputController").AddComponent<InputController>();
 		GameObject pad = Child("GamePad", hud);
@@ -387,6 +395,7 @@ public static class Scene
 		gc.d_resumeTween.duration = 3;
 		gc.d_resumeTween.eventReceiver = unpause;
 		gc.d_resumeTween.callWhenFinished = "OnClick";
+		gc.hasResumeCountdown = true;
 
 		// Options, stats, missions
 		Transform options = Panel(UIViewType.Options, ui, GameController.gameState.options).transform;
@@ -412,6 +421,10 @@ public static class Scene
 		Transform charStore = Panel(UIViewType.CharacterStore, ui, GameController.gameState.characterStore).transform;
 		shop.nameLabel = Label("Char Name", charStore);
 		shop.priceLabel = Label("Char Price", charStore);
+		UILabel shopHint = Label("CharacterShopHint", charStore);
+		shopHint.gameObject.AddComponent<UILocalizeWithFont>().key = "character_shop_hint";
+		shopHint.gameObject.SetActive(false);
+		shop.tutorial = shopHint.gameObject;
 		Button(GuiEvents.GuiEventType.IAP, charStore);
 		Button(GuiEvents.GuiEventType.CharStoreToStart, charStore);
 		Button(GuiEvents.GuiEventType.Poke, charStore);
@@ -447,6 +460,12 @@ public static class Scene
 		UIButtonMessage scores = Child("FB Scores", fbList).AddComponent<UIButtonMessage>();
 		scores.target = fb;
 		scores.functionName = "getScores";
+		FBRankingController ranking = fbList.gameObject.AddComponent<FBRankingController>();
+		ranking.uiGrid_Rows = Child("FBRankRows", fbList).AddComponent<UIGrid>();
+		GameObject row = Prefab("FBRankRow");
+		row.AddComponent<UILabel>();
+		Child("Picture", row.transform).AddComponent<UITexture>();
+		ranking.go_row = row;
 
 		// Daily bonus / win prize
 		Transform daily = Panel(UIViewType.DailyBonus, ui, GameController.gameState.dailyBonus).transform;

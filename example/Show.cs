@@ -23,8 +23,10 @@ public static class Show
 		PlayerMovement pm = PlayerMovement.instance;
 		if (pm != null && pm.currentCell != null && gc.currentGameState != GameController.gameState.startMenu)
 		{
+			StaminaBar bar = (StaminaBar)UnityEngine.Object.FindObjectOfType(typeof(StaminaBar));
 			sb.AppendLine("Run: score " + gc.currentScore + ", distance " + pm.distanceTravelled + ", coins " + gc.currentCoins
-				+ ", lives " + gc.lifeLeft + ", stamina " + gc._CurrentStamina.ToString("0") + ", speed " + pm.playerSpeed.ToString("0.0")
+				+ ", lives " + gc.lifeLeft + ", stamina " + gc._CurrentStamina.ToString("0") + (bar != null ? " (bar " + bar.slider.sliderValue.ToString("0.00") + ")" : "")
+				+ ", speed " + pm.playerSpeed.ToString("0.0")
 				+ ", star level " + gc.starSegmentLevel);
 			sb.AppendLine("Runner: cell " + pm.currentCell.type + " heading " + pm.currentDirection + " at " + pm.cellProgress.ToString("0.00")
 				+ ", next turn " + pm.pendingDirection);

@@ -2862,6 +2862,8 @@ public class GameController : MonoBehaviour
 						HealthBoots = 1;
 					}else {
 						boost1000();
+						// The quiz's boost is free: the saved Ahead1000 that boost1000 spends is given back.
+						PlayerData.utilsAhead1000++;
 					}
 					Debug.Log("healthShield "+healthShield+"  healthBoots "+healthBoots);
 				}

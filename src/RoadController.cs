@@ -144,6 +144,8 @@ public class RoadController : MonoBehaviour
 	void Awake()
 	{
 		_instance = this;
+		// Runs RoadTutorialController's static constructor now, so that it hooks OnGameInit before the game raises it.
+		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(RoadTutorialController).TypeHandle);
 	}
 
 	void Update()

@@ -37,6 +37,20 @@ public class FacebookReferralTests
 	}
 
 	[Fact]
+	public void TheFriendsPageListsOneRowAFriendInRankingOrderWithItsPicture()
+	{
+		using (TestGame t = new TestGame())
+		{
+			t.Run("click FBRanking", "click FB Scores");
+			ArrayList data = new ArrayList { Entry(900, "22", "example_runner"), Entry(120, "11", "example_runner") };
+			FBLeaderboardController.GetInstance().getScores();
+			FBLeaderboardController.GetInstance().OnFacebookApiRespond(new Hashtable { { "data", data } }, null, null);
+			Assert.Contains("[FBRank1: 1. Player 22 900] [FBRank2: 2. Player 11 120]", t.Run("wait 0.1", "show"));
+			Assert.NotNull(GameObject.Find("FBRank1").GetComponentInChildren<UITexture>().mainTexture);
+		}
+	}
+
+	[Fact]
 	public void HighScoreIsPendingUntilLoginThenPostedAndCleared()
 	{
 		using (TestGame t = new TestGame(info => info.canContinue = false))
@@ -47,6 +61,7 @@ public class FacebookReferralTests
 			string log = t.Run("click BackMenuFromGameOver", "click FBRanking", "click FB Scores", "wait 0.2");
 			Assert.Contains("Facebook.ExecuteApi POST me/scores", log);
 			Assert.Equal(0, PlayerData.pendToPostHighestScore);
+			Assert.Contains("[FBRank1: 1. Local Player " + PlayerData.highestScore + "]", Show.Text());
 		}
 	}
 

@@ -17,6 +17,8 @@ public class MenusTests
 	{
 		using (TestGame t = new TestGame())
 		{
+			// The shop's first-visit hint, which holds the back key, was seen.
+			PlayerPrefs.SetInt("CharacterShopTutorialDone", 1);
 			string[] buttons = { "Options", "Mission", "Store", "CharacterStore", "LeaderBoard", "Ranking", "FBRanking", "DailyBonus" };
 			S[] states = { S.options, S.missions, S.store, S.characterStore, S.leaderboard, S.facebookList, S.facebookList, S.dailyBonus };
 			string[] panels = { "Options", "Mission", "Store", "CharacterStore", "LeaderBoard", "FBRanking", "FBRanking", "DailyBonus" };
@@ -47,7 +49,7 @@ public class MenusTests
 			t.Run("click RemoveView", "click TapToStart", "wait 1.5", "key Escape");
 			Assert.Equal(S.pauseMenu, t.Game.currentGameState);
 			t.Run("key Escape");
-			Assert.Equal(S.playing, t.Game.currentGameState);
+			Assert.Equal(S.resumeCountDown, t.Game.currentGameState);
 			t.Game.changeGameState(S.askForContinue);
 			t.Run("key Escape");
 			Assert.Equal(S.askForContinue, t.Game.currentGameState);
@@ -356,6 +358,21 @@ public class MenusTests
 			Assert.Contains("Play Games: leaderboard leaderboard_score", log);
 			Assert.Equal(S.startMenu, t.Game.currentGameState);
 			Assert.DoesNotContain("signed in", t.Run("click GPGSLeaderboard"));
+		}
+	}
+
+	[Fact]
+	public void TheShopsHintHoldsTheBackKeyOnTheFirstVisitUntilTheFirstSwitch()
+	{
+		using (TestGame t = new TestGame())
+		{
+			Assert.Contains("[CharacterShopHint: Tap the arrows", t.Run("click CharacterStore", "show"));
+			t.Run("key Escape");
+			Assert.Equal(S.characterStore, t.Game.currentGameState);
+			Assert.DoesNotContain("CharacterShopHint", t.Run("click Char Next", "show"));
+			t.Run("key Escape");
+			Assert.Equal(S.startMenu, t.Game.currentGameState);
+			Assert.DoesNotContain("CharacterShopHint", t.Run("click CharacterStore", "show"));
 		}
 	}
 }

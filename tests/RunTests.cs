@@ -260,13 +260,12 @@ public class RunTests
 			int distance = M.distanceTravelled;
 			t.Run("wait 1");
 			Assert.Equal(distance, M.distanceTravelled);
-			Assert.Contains("State: playing", t.Run("click Resume", "wait 0.5", "show"));
+			Assert.Contains("State: resumeCountDown", t.Run("click Resume", "show"));
+			Assert.Contains("distance " + distance + ",", t.Run("wait 2.9", "show"));
+			Assert.Contains("State: playing", t.Run("wait 0.6", "show"));
 			Assert.True(M.distanceTravelled > distance);
 			Assert.Contains("State: pauseMenu", t.Run("click Pause", "show"));
-			Assert.Contains("State: pauseMenu", t.Run("click Resume", "focus off", "show"));
-			t.Game.hasResumeCountdown = true;
-			Assert.Contains("State: resumeCountDown", t.Run("click Resume", "wait 2", "show"));
-			Assert.Contains("State: playing", t.Run("wait 1.1", "show"));
+			Assert.Contains("State: pauseMenu", t.Run("click Resume", "wait 3.5", "focus off", "show"));
 		}
 	}
 
@@ -288,6 +287,28 @@ public class RunTests
 			Assert.True(t.RunUntil(Lost, 5));
 			Assert.Equal(Result.noStamina, M.deathReason);
 			Assert.Equal(100, t.Game._CurrentStamina);
+		}
+	}
+
+	[Fact]
+	public void AfterAStaminaPickupTheBarFollowsTheStaminaAgain()
+	{
+		using (TestGame t = Run(null, () =>
+		{
+			PowerupsController.GetInstance().powerupTypes = new List<PowerupsController.PowerupType> { PowerupsController.PowerupType.Stamina };
+			PowerupsController.GetInstance().powerupChance = 1;
+			PowerupsController.GetInstance().minCellsBetween = 3;
+		}))
+		{
+			bool picked = false;
+			PowerupsController.PowerupEvent += (type, at, value) => picked = true;
+			Assert.True(t.RunUntil(() => picked, 5));
+			t.Run("wait 1.6");
+			t.Game._CurrentStamina = 50;
+			string show = t.Run("wait 0.6", "show");
+			float stamina = t.Game._CurrentStamina;
+			Assert.True(stamina < 50);
+			Assert.Contains("stamina " + stamina.ToString("0") + " (bar " + (stamina / 100).ToString("0.00") + ")", show);
 		}
 	}
 
@@ -362,6 +383,8 @@ public class RunTests
 				t.Game.coinEvent(CoinController.CoinValue.One, Vector3.zero);
 			t.Game.powerupEvent(PowerupsController.PowerupType.MegaCoin, Vector3.zero, 0);
 			t.Run("click Resume");
+			Assert.True(t.RunUntil(() => t.Game.currentGameState == GameController.gameState.playing, 4));
+			t.Run("wait 0.02");
 			Assert.Equal(2 * (0 + 5 * 100 + 100 + 250 + 2 * 500 + 500 + 25), t.Game.currentScore);
 		}
 	}

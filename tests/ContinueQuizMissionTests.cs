@@ -44,25 +44,6 @@ public class ContinueQuizMissionTests
 	}
 
 	[Fact]
-	public void ContinueByCoinsOnTheLastLostLifeTakesThePriceAndBringsBackThreeRunners()
-	{
-		using (TestGame t = new TestGame())
-		{
-			UnityEngine.Random.seed = 7;
-			PlayerData.currency = 1000;
-			t.Run("click TapToStart");
-			LoseAllRunners(t);
-			Assert.Contains("[ContinuePrice: 100]", Show.Text());
-			int coins = PlayerData.currency;
-			t.Run("click ContinueCoin");
-			Assert.Equal(coins - 100, PlayerData.currency);
-			Assert.Equal(GameController.gameState.playing, t.Game.currentGameState);
-			Assert.Equal(3, t.Game.lifeLeft);
-			Assert.Equal(3, t.Game.playerControllers.Count);
-		}
-	}
-
-	[Fact]
 	public void ContinuePricesGrowByCountAndCurrencyAndAShortBalanceOpensNotEnough()
 	{
 		using (TestGame t = new TestGame())
@@ -88,8 +69,12 @@ public class ContinueQuizMissionTests
 				if (n < 2)
 				{
 					Assert.Null(GameObject.Find("IAP Continue"));
+					int coins = PlayerData.currency;
 					t.Run("click ContinueCoin");
+					Assert.Equal(coins - coinPrices[n], PlayerData.currency);
+					Assert.Equal(GameController.gameState.playing, t.Game.currentGameState);
 					Assert.Equal(3, t.Game.lifeLeft);
+					Assert.Equal(3, t.Game.playerControllers.Count);
 				}
 			}
 			Assert.Contains("No visible button: ContinueVideo", t.Run("click ContinueVideo"));
@@ -125,28 +110,6 @@ public class ContinueQuizMissionTests
 	}
 
 	[Fact]
-	public void QuestionPowerupQuizOfThreeRightAnswersGivesAShieldThenPlayResumes()
-	{
-		using (TestGame t = new TestGame())
-		{
-			UnityEngine.Random.seed = 7;
-			t.Run("click TapToStart", "wait 3");
-			t.Game.powerupEvent(PowerupsController.PowerupType.Question, Vector3.zero, 0);
-			Assert.True(Menu.ContainsView(UIViewType.askQuestion));
-			for (int i = 0; i < 3; i++)
-			{
-				Assert.Contains("[QuestionText: ", Show.Text());
-				t.Run("click AnswerQuestion" + "ABC"[UIAskQuestion.Instance.answerSlot], "wait 0.6");
-			}
-			Assert.Contains("[CorrectText: Correct!]", Show.Text());
-			Assert.Contains("[ShieldAmount: 1]", Show.Text());
-			t.Run("wait 1");
-			Assert.Equal(GameController.gameState.playing, t.Game.currentGameState);
-			Assert.False(Menu.ContainsView(UIViewType.askQuestion));
-		}
-	}
-
-	[Fact]
 	public void QuizBonusGoesLifeShieldBootsBoostAndOneWrongAnswerEndsIt()
 	{
 		using (TestGame t = new TestGame())
@@ -161,6 +124,8 @@ public class ContinueQuizMissionTests
 			t.Run("wait 1");
 			Quiz(t, true);
 			Assert.Equal(1, t.Game.HealthShield);
+			Assert.Contains("[CorrectText: Correct!]", Show.Text());
+			Assert.Contains("[ShieldAmount: 1]", Show.Text());
 			t.Run("wait 1");
 			Quiz(t, true);
 			Assert.Equal(1, t.Game.HealthBoots);
@@ -263,21 +228,7 @@ public class ContinueQuizMissionTests
 	}
 
 	[Fact]
-	public void ReviewQuestionComesAfterFourGamesAndRateIsRemembered()
-	{
-		using (TestGame t = new TestGame())
-		{
-			PlayerData.totalGames = 3;
-			t.Run("click TapToStart", "wait 3");
-			t.Game.toMissionReport();
-			Assert.Contains("Review question:", t.Log);
-			Assert.Contains("PopUp: Thank you for your support!", t.Run("review rate"));
-			Assert.True(PlayerData.isReviewed);
-		}
-	}
-
-	[Fact]
-	public void ReviewWaitsForFourGamesLaterWaitsEightHoursAndNeverStopsIt()
+	public void ReviewWaitsForFourGamesLaterWaitsEightHoursRateThanksAndNeverStopsIt()
 	{
 		using (TestGame t = new TestGame())
 		{
@@ -289,6 +240,11 @@ public class ContinueQuizMissionTests
 			Assert.InRange((DateTime.Parse(PlayerData.nextReviewTime) - DateTime.Now).TotalHours, 7.9, 8);
 			Assert.DoesNotContain("Review question:", game());
 			PlayerData.nextReviewTime = DateTime.Now.AddMinutes(-1).ToString();
+			Assert.Contains("Review question:", game());
+			Assert.Contains("PopUp: Thank you for your support!", t.Run("review rate"));
+			Assert.True(PlayerData.isReviewed);
+			t.Run("click PopUp OK");
+			PlayerData.isReviewed = false;
 			Assert.Contains("Review question:", game());
 			t.Run("review never");
 			Assert.True(PlayerData.isReviewed);

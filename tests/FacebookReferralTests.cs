@@ -51,6 +51,33 @@ public class FacebookReferralTests
 	}
 
 	[Fact]
+	public void LoggedInAHighScoreIsPostedAtOnce()
+	{
+		using (TestGame t = new TestGame(info => info.canContinue = false))
+		{
+			t.Run("click FBRanking", "click FB Scores", "wait 0.1", "click MainMenu");
+			t.PlayToGameOver();
+			Assert.Contains("Facebook.ExecuteApi POST me/scores {\"score\":\"" + PlayerData.highestScore + "\"}", t.Log);
+			Assert.Equal(0, PlayerData.pendToPostHighestScore);
+		}
+	}
+
+	[Fact]
+	public void PendingScoreStaysWhenItsPostFails()
+	{
+		using (TestGame t = new TestGame())
+		{
+			PlayerData.pendToPostHighestScore = 1234;
+			t.Run("click FBRanking", "click FB Scores");
+			Assert.True(t.RunUntil(() => t.Log.Contains("Facebook.ExecuteApi POST me/scores {\"score\":\"1234\"}"), 1));
+			// The stand-in accepts every post, so the SDK's failure answer is given here, ahead of the stand-in's.
+			FBLeaderboardController.GetInstance().OnFacebookApiFail(new Evsarix.Facebook.FacebookApiException("(#200) publish_actions not granted"), null);
+			t.Run("wait 0.2");
+			Assert.Equal(1234, PlayerData.pendToPostHighestScore);
+		}
+	}
+
+	[Fact]
 	public void OwnCodeIsMadeOnceWithItsCheckDigit()
 	{
 		string code;
@@ -65,6 +92,12 @@ public class FacebookReferralTests
 				sum += i == 1 ? 0 : int.Parse(code.Substring(i, 1), NumberStyles.HexNumber);
 			}
 			Assert.Equal((sum % 16).ToString("X"), code.Substring(1, 1));
+		}
+		// A second start with the code saved keeps it, though its new install id would make another.
+		using (TestGame t = new TestGame(info => PlayerData.referralCode = code))
+		{
+			t.Run("click Referral");
+			Assert.Contains("[ReferralCode: " + code + "]", Show.Text());
 		}
 	}
 

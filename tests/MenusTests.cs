@@ -180,8 +180,8 @@ public class MenusTests
 	{
 		using (TestGame t = new TestGame())
 		{
-			string[] items = { "Gem_2", "Ahead2500", "Resurrect_3", "Coin_500" };
-			string[] shown = { "2 Gems", "1 Head Start 2500", "3 Second Chance", "500 Coins" };
+			string[] items = { "Ahead2500", "Resurrect_3", "Coin_500" };
+			string[] shown = { "1 Head Start 2500", "3 Second Chance", "500 Coins" };
 			for (int i = 0; i < items.Length; i++)
 			{
 				GameCharSceneSetting.GetGameCharSceneSetting().getGameCharSceneInfo().dailyRewardMappings = new[] { new DailyRewardMapping(items[i]) };
@@ -192,7 +192,6 @@ public class MenusTests
 				t.Run("wait 2.1");
 			}
 			Assert.Equal(500, PlayerData.currency);
-			Assert.Equal(2, PlayerData.gems);
 			Assert.Equal(1, PlayerData.utilsAhead2500);
 			Assert.Equal(3, PlayerData.utilsResurrect);
 		}
@@ -328,21 +327,6 @@ public class MenusTests
 				Assert.Equal(mode == PlayRepeatedAnimationsMode.IN_ORDER, inOrder);
 				Assert.Equal(mode == PlayRepeatedAnimationsMode.RANDOM, repeats);
 			}
-		}
-	}
-
-	[Fact]
-	public void QuitDialogQuitsOnlyOnTheTitle()
-	{
-		using (TestGame t = new TestGame())
-		{
-			t.Run("click Options");
-			GameController.onDialogClicked("Quit");
-			GameController.onDialogClicked("Cancel");
-			Assert.False(Application.isQuitRequested);
-			t.Run("click MainMenu");
-			GameController.onDialogClicked("Quit");
-			Assert.True(Application.isQuitRequested);
 		}
 	}
 

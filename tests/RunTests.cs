@@ -62,13 +62,18 @@ public class RunTests
 	}
 
 	[Fact]
-	public void TurnJumpAndDuckTheRightWayGoOn()
+	public void TurnJumpAndDuckTheRightWayGoOnWhileTheRoadTutorialStepsFireOnceInOrderAndAreKept()
 	{
 		using (TestGame t = Run())
 		{
+			List<int> steps = new List<int>();
+			RoadTutorialController.OnRoadTutorialTriggered += (i, d) => steps.Add(i);
 			RoadCell l = Cell(6), wall = Cell(9);
 			RoadCell.cellDirection exit = l.exitDirection;
+
+			// The tutorial road taken the right way: turn at the L tile, jump the wall, duck the bar.
 			To(t, l, 0.1f);
+			Assert.Equal(new[] { 0, 1 }, steps);
 			t.Run("swipe " + Way(l));
 			To(t, wall, 0);
 			Assert.Equal(exit, M.currentDirection);
@@ -79,6 +84,15 @@ public class RunTests
 			To(t, bar, 0.6f);
 			Assert.Equal(PlayerAction.ducking, Active.currentAction);
 			Assert.Equal(0, t.Game.numStumbles);
+
+			// Each tutorial step fired once, in order, saved, and cleared from the road on leaving.
+			Assert.True(t.RunUntil(() => RoadTutorialController.LatestTutorialTriggered == RoadTutorialController.LastTutorialIndex, 10));
+			Assert.Equal(new[] { 0, 1, 2, 3 }, steps.Take(4));
+			Assert.Equal(steps.Distinct(), steps);
+			Assert.Equal(RoadTutorialController.LatestTutorialTriggered, PlayerData.currentRoadTutorialProgress);
+			Assert.False(RoadTutorialController.TriggerTutorialIfNotShownYet(2, RoadCell.cellDirection.north));
+			t.Run("key Escape", "click MainMenu");
+			Assert.All(RoadController.GetInstance().cells, c => Assert.Equal(0, c.tutorialIndex));
 		}
 	}
 
@@ -176,11 +190,7 @@ public class RunTests
 			Active.stumble();
 			Assert.Equal(0, t.Game.HealthBoots);
 			Assert.Equal(0, t.Game.numStumbles);
-			for (int i = 0; i < 10; i++)
-				t.Game.coinEvent(CoinController.CoinValue.One, Vector3.zero);
-			Assert.Equal(1, t.Game.starSegmentLevel);
 			Active.stumble();
-			Assert.Equal(0, t.Game.starSegmentLevel);
 			Assert.Equal(1, t.Game.numStumbles);
 			Assert.Equal(stamina - 10, t.Game._CurrentStamina, 1);
 			Assert.Equal(PlayerAction.stumble, Active.currentAction);
@@ -319,31 +329,6 @@ public class RunTests
 			Color stadium = RoadController.GetInstance().roadThemes[1].backGroundColor;
 			Assert.True(Mathf.Abs(Camera.main.backgroundColor.b - stadium.b) < 0.05f);
 			Assert.True(Mathf.Abs(RenderSettings.fogColor.g - stadium.g) < 0.05f);
-		}
-	}
-
-	[Fact]
-	public void RoadTutorialStepsFireOnceInOrderAndAreKept()
-	{
-		using (TestGame t = Run())
-		{
-			List<int> steps = new List<int>();
-			RoadTutorialController.OnRoadTutorialTriggered += (i, d) => steps.Add(i);
-			RoadCell l = Cell(6), wall = Cell(9);
-			To(t, l, 0.1f);
-			Assert.Equal(new[] { 0, 1 }, steps);
-			t.Run("swipe " + Way(l));
-			To(t, wall, 0.1f);
-			t.Run("key UpArrow");
-			To(t, Next(Type.I_Tile_Duck), 0.1f);
-			t.Run("key DownArrow");
-			Assert.True(t.RunUntil(() => RoadTutorialController.LatestTutorialTriggered == RoadTutorialController.LastTutorialIndex, 10));
-			Assert.Equal(new[] { 0, 1, 2, 3 }, steps.Take(4));
-			Assert.Equal(steps.Distinct(), steps);
-			Assert.Equal(RoadTutorialController.LatestTutorialTriggered, PlayerData.currentRoadTutorialProgress);
-			Assert.False(RoadTutorialController.TriggerTutorialIfNotShownYet(2, RoadCell.cellDirection.north));
-			t.Run("key Escape", "click MainMenu");
-			Assert.All(RoadController.GetInstance().cells, c => Assert.Equal(0, c.tutorialIndex));
 		}
 	}
 

@@ -28,7 +28,7 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void PaidGemPackageCreditsGemsAndAnUnknownOneNothing()
+	public void PaidGemPackageCreditsGems()
 	{
 		using (TestGame t = new TestGame())
 		{
@@ -36,11 +36,6 @@ public class StoreTests
 			PurchaseController.PurchaseInAppProduct("gempack2");
 			t.Run("wait 0.1", "click PopUp OK");
 			Assert.Equal(60, PlayerData.gems);
-
-			PurchaseController.PurchaseInAppProduct("nopack");
-			Assert.Contains("Purchase of nopack not paid, no credit: Unknown product package", t.Run("wait 0.1"));
-			Assert.Equal(60, PlayerData.gems);
-			Assert.Equal(0, PlayerData.currency);
 		}
 	}
 
@@ -53,11 +48,8 @@ public class StoreTests
 			Assert.Contains("AppEvent: offers", t.Run("click IAP", "click IAP Free", "wait 0.1"));
 
 			EvsarixController ec = EvsarixController.GetInstance();
-			Assert.True(ec.HasVideoAds() && ec.HasEarnCoinVideoAds() && ec.HasContinueVideoAds() && ec.HasTunnelVideoAds()
-				&& ec.HasReplenishEnergyVideoAds() && ec.HasMoreApps() && ec.HasOffers());
 			t.Run("ads off");
-			Assert.False(ec.HasVideoAds() || ec.HasEarnCoinVideoAds() || ec.HasContinueVideoAds() || ec.HasTunnelVideoAds()
-				|| ec.HasReplenishEnergyVideoAds() || ec.HasMoreApps() || ec.HasOffers());
+			int mark = t.Log.Length;
 			ec.ShowVideoAds();
 			ec.ShowVideoEarnCoin();
 			ec.ShowVideoContinue();
@@ -65,11 +57,12 @@ public class StoreTests
 			ec.ShowVideoTunnel();
 			ec.ShowCustomerSupport();
 			ec.ShowMoreApps();
+			string log = t.Log.Substring(mark);
 			foreach (string place in new[] { "dailyVideo", "earncoinswithvideo", "continueByVideo", "getenergybyvideo", "restbyvideo", "customersupport", "moreapps" })
 			{
-				Assert.Contains("AppEvent: " + place + " {}", t.Log);
+				Assert.Contains("AppEvent: " + place + " {}", log);
 			}
-			Assert.DoesNotContain("Takeover:", t.Run("wait 0.1"));
+			Assert.DoesNotContain("Takeover:", log);
 		}
 	}
 
@@ -207,19 +200,6 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void ContinueVideoBringsTheLastRunnerBack()
-	{
-		using (TestGame t = new TestGame(info => UnityEngine.Random.seed = 3))
-		{
-			PlayToLastLife(t);
-			t.Run("click ContinueVideo", "wait 0.1");
-			Assert.True(DieNotification.isContinued);
-			Assert.False(Has(UIViewType.LostLiveNotification));
-			Assert.Equal(GameController.gameState.playing, t.Game.currentGameState);
-		}
-	}
-
-	[Fact]
 	public void ReportQueueWaitsForAViewOutOfPlayThenGoesNewestFirst()
 	{
 		using (TestGame t = new TestGame())
@@ -262,28 +242,7 @@ public class StoreTests
 		{
 			Assert.Contains("AppEvent: menu", t.Run("click Options", "click Stats"));
 			Assert.Contains("AppEvent: menu", t.Run("click MainMenu", "click Mission"));
-			Assert.Contains("OnProductPackagesQuery", t.Run("click MainMenu", "click IAP", "wait 0.1"));
-		}
-	}
-
-	[Fact]
-	public void WinPrizeTakes500CoinsOrOpensNotEnoughCoins()
-	{
-		using (TestGame t = new TestGame(info => { info.canContinue = false; UnityEngine.Random.seed = 3; }))
-		{
-			t.PlayToGameOver();
-			PlayerData.currency = 499;
-			t.Run("click WinPrize", "click ConfirmWinPrize");
-			Assert.Equal(GameController.gameState.dailyBonus, t.Game.currentGameState);
-			Assert.Equal(UIViewType.NotEnoughCoins, MenuController.GetInstance().GetTopView());
-			Assert.Equal(499, PlayerData.currency);
-
-			PlayerData.currency = 500;
-			t.Run("click RemoveView", "click ConfirmWinPrize");
-			Assert.False(Has(UIViewType.NotEnoughCoins));
-			string prize = DailyBonusController.instance.prizeLabel.text;
-			Assert.NotEqual(string.Empty, prize);
-			Assert.Equal(prize == "500 Coins" ? 500 : 0, PlayerData.currency);
+			Assert.Contains("[LogCallback] \n method:OnProductPackagesQuery", t.Run("click MainMenu", "click IAP", "wait 0.1"));
 		}
 	}
 

@@ -133,6 +133,7 @@ public class ContinueQuizMissionTests
 			t.Run("wait 1");
 			Quiz(t, true);
 			Assert.True(t.Game.ahead1000Active);
+			Assert.Equal(0, PlayerData.utilsAhead1000);
 			t.Run("wait 1");
 
 			Quiz(t, false);

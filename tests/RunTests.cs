@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 using Result = PlayerController.playerCollisionResult;
@@ -67,14 +68,20 @@ public class RunTests
 		using (TestGame t = Run())
 		{
 			List<int> steps = new List<int>();
-			RoadTutorialController.OnRoadTutorialTriggered += (i, d) => steps.Add(i);
+			List<string> hints = new List<string>();
+			RoadTutorialController.OnRoadTutorialTriggered += (i, d) =>
+			{
+				steps.Add(i);
+				hints.Add(Regex.Match(Show.Text(), @"\[RoadTutorialHint: [^\]]*\]").Value);
+			};
 			RoadCell l = Cell(6), wall = Cell(9);
 			RoadCell.cellDirection exit = l.exitDirection;
+			string way = Way(l);
 
 			// The tutorial road taken the right way: turn at the L tile, jump the wall, duck the bar.
 			To(t, l, 0.1f);
 			Assert.Equal(new[] { 0, 1 }, steps);
-			t.Run("swipe " + Way(l));
+			t.Run("swipe " + way);
 			To(t, wall, 0);
 			Assert.Equal(exit, M.currentDirection);
 			t.Run("key UpArrow");
@@ -91,8 +98,15 @@ public class RunTests
 			Assert.Equal(steps.Distinct(), steps);
 			Assert.Equal(RoadTutorialController.LatestTutorialTriggered, PlayerData.currentRoadTutorialProgress);
 			Assert.False(RoadTutorialController.TriggerTutorialIfNotShownYet(2, RoadCell.cellDirection.north));
+
+			// The HUD's hint showed each step's text, the turn's by the side the runner sees, for 2 s.
+			string[] keys = { "road_tutorial_0", "road_tutorial_1_" + way, "road_tutorial_2", "road_tutorial_3", "road_tutorial_4" };
+			Assert.Equal(keys.Select(k => "[RoadTutorialHint: " + Localization.instance.Get(k) + "]"), hints);
+			Assert.DoesNotContain("RoadTutorialHint", t.Run("wait 2.1", "show"));
 			t.Run("key Escape", "click MainMenu");
 			Assert.All(RoadController.GetInstance().cells, c => Assert.Equal(0, c.tutorialIndex));
+			Assert.DoesNotContain("RoadTutorialHint", t.Run("click TapToStart", "wait 3", "show"));
+			Assert.Equal(5, steps.Count);
 		}
 	}
 

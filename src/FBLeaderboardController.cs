@@ -81,11 +81,10 @@ public class FBLeaderboardController : MonoBehaviour,IEvsarixCallback, IFacebook
 	{
 		// Every time player got new highscore, store it as pending to post.
 		// Only clear pending score when postScore() true success.
-		if (!postScore (score)) {
-			// A failed or deferred post leaves the score pending, so OnFacebookLogin can retry it
-			// later.
-			PlayerData.pendToPostHighestScore = score;
-		}
+		// A failed or deferred post leaves the score pending, so OnFacebookLogin can retry it
+		// later.
+		PlayerData.pendToPostHighestScore = score;
+		postScore (score);
 	}
 	
 	public void OnFacebookLogin(Evsarix.Facebook.FacebookSessionException exception) 
@@ -242,8 +241,7 @@ public class FBLeaderboardController : MonoBehaviour,IEvsarixCallback, IFacebook
 	
 	public bool postScore(int score)
 	{
-		// Returns false while another call is in flight, and onNewHighscore then stores the score
-		// as pending.
+		// Returns false while another call is in flight; the score stays pending for a later post.
 		if(_pendingApi != string.Empty)
 			return false;
 
@@ -262,11 +260,14 @@ public class FBLeaderboardController : MonoBehaviour,IEvsarixCallback, IFacebook
 				permissions.Add("publish_actions");
 
 				if(EvsarixController.GetInstance().enabled)
-				Evsarix.Facebook.Facebook.ExecuteApi("me/scores", parameters, permissions, HttpMethod.POST, null);
-				// Marked busy and reported as sent right after the request is issued; the pending
-				// score is cleared only in the API response.
-				_pendingApi = "postScore";
-				return true;
+				{
+					Evsarix.Facebook.Facebook.ExecuteApi("me/scores", parameters, permissions, HttpMethod.POST, null);
+					// Marked busy and reported as sent right after the request is issued; the pending
+					// score is cleared only in the API response.
+					_pendingApi = "postScore";
+					return true;
+				}
+				return false;
 			}
 			else 
 			{
@@ -290,16 +291,22 @@ public class FBLeaderboardController : MonoBehaviour,IEvsarixCallback, IFacebook
 	#region get Score
 	public void getScores()
 	{
+		// A score post in flight runs the fetch from its response.
+		if(_pendingApi == "postScore")
+		{
+			_afterTokenFetchAction = AfterTokenFetchAction.GetScore;
+			return;
+		}
 		if(Evsarix.Facebook.Facebook.IsLoggedIn())
 		{
-			// Set before the request so the response is parsed as scores.
-			_pendingApi	= "getScore";
 			LogController.Log("get scores");
 			ArrayList permissions					= new ArrayList ();
 			permissions.Add("user_games_activity");
 			permissions.Add("user_friends");
 			if(EvsarixController.GetInstance().enabled)
 			{
+				// Set before the request so the response is parsed as scores.
+				_pendingApi	= "getScore";
 				Evsarix.Facebook.Facebook.ExecuteApi(AppConfigController.GetCurrentAppConfig().facebookID + "/scores", new Hashtable(), new List<string>(), HttpMethod.GET, null);
 				AppEvents.Report ("getScores");
 			}

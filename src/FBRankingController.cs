@@ -47,7 +47,7 @@ public class FBRankingController : MonoBehaviour
 			go.GetComponent<UILabel>().text = (i + 1) + ". " + scoreInfos[i].name + " " + scoreInfos[i].score;
 			if(scoreInfos[i].fbID != null)
 			{
-				_pictures[scoreInfos[i].fbID] = go.GetComponentInChildren<UITexture>();
+				_pictures[scoreInfos[i].fbID] = go.GetComponentsInChildren<UITexture>(true)[0];
 			}
 			list_row.Add(go);
 		}

@@ -1232,15 +1232,15 @@ public class GameController : MonoBehaviour
 				puMagnet.gameObject.SetActive(true);
 				resetMagnet();
 			}
+		}
 
-			if (powerupType == PowerupsController.PowerupType.Stamina)
-			{
-				Debug.LogWarning("added stamina: " + value);
-				float newValue = _currentStamina + value;
-				// The lower clamp bound is the current stamina, so a pickup never reduces it; the
-				// upper bound is the per-game maximum.
-				_CurrentStamina = Mathf.Clamp(newValue, _currentStamina, GlobalSettings.GetInstance().staminaPerGame);
-			}
+		if (powerupType == PowerupsController.PowerupType.Stamina)
+		{
+			Debug.LogWarning("added stamina: " + value);
+			float newValue = _currentStamina + value;
+			// The lower clamp bound is the current stamina, so a pickup never reduces it; the
+			// upper bound is the per-game maximum.
+			_CurrentStamina = Mathf.Clamp(newValue, _currentStamina, GlobalSettings.GetInstance().staminaPerGame);
 		}
 	}
 
@@ -2084,6 +2084,9 @@ public class GameController : MonoBehaviour
 
 	private void removeListener()
 	{
+		PurchaseController.OnMoneyReceived -= onIAPMoneyReceived;
+		PurchaseController.OnGemReceived -= onIAPGemReceived;
+		PlayerController.PlayerEvent -= playerEvent;
 		RoadController.OnThemeChangeCompleted -= onThemeChangeCompleted;
 		DailyBonusController.OnFinishGetBonusGift -= onFinishGetBonusGift;
 		PurchaseController.OnPurchasedCharNotEnoughCoins -= onPurchaseCharNotEnoughCoins;

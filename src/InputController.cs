@@ -83,9 +83,9 @@ public class InputController : MonoBehaviour {
 			Vector3 screenPoint1 = Camera.main.WorldToScreenPoint(TLInvalid.position);
 			Vector3 screenPoint2 = Camera.main.WorldToScreenPoint(BRInvalid.position);
 			
-			// Rect uses the top-left point as its origin with absolute width and height, so the
-			// order of the two markers only moves the origin.
-			_invalidRect = new Rect(screenPoint1.x, screenPoint1.y, Mathf.Abs(screenPoint1.x - screenPoint2.x), Mathf.Abs(screenPoint1.y - screenPoint2.y));
+			// Screen y grows upward, so the rect starts at the bottom-right marker's height and
+			// spans up to the top-left marker.
+			_invalidRect = new Rect(screenPoint1.x, screenPoint2.y, Mathf.Abs(screenPoint1.x - screenPoint2.x), Mathf.Abs(screenPoint1.y - screenPoint2.y));
 			
 			Debug.Log("invlaid rect: " + _invalidRect);
 		}

@@ -1094,6 +1094,11 @@ public class PlayerController : MonoBehaviour {
 		if (_clipsCurrentIdle != null) {
 			_clipsRemainingIdle.Add(_clipsCurrentIdle);
 		}
+		// With no alternate idle the pool is empty, and the default idle plays instead.
+		if (_clipsRemainingIdle.Count == 0) {
+			playDefaultIdleAnimation();
+			return;
+		}
 		_clipsCurrentIdle = base.animation.GetClip(getRandomAnimation(_clipsRemainingIdle));
 		_clipsRemainingIdle.Remove(_clipsCurrentIdle);
 		

@@ -31,9 +31,8 @@ public class UILocalizeWithFont : MonoBehaviour
 
     public void Localize ()
     {
-        // Once localized, the same key is skipped even after a language change, so OnLocalize will
-        // not update the text while the key is unchanged.
-        if (currentKey == key) return; // To prevent update with every localization attempt
+        // Once localized, the same key in the same language is skipped.
+        if (currentKey == key && mLanguage == Localization.instance.currentLanguage) return; // To prevent update with every localization attempt
 
         Localization loc = Localization.instance;
         UIWidget w = GetComponent<UIWidget>();

@@ -71,16 +71,30 @@ public class FacebookReferralTests
 		using (TestGame t = new TestGame(info => info.canContinue = false))
 		{
 			t.Run("click FBRanking", "click FB Scores", "wait 0.1", "click MainMenu");
+			// With the SDK switched off nothing is sent, and nothing waits for an answer.
+			FBLeaderboardController fb = FBLeaderboardController.GetInstance();
+			EvsarixController.GetInstance().enabled = false;
+			Assert.False(fb.postScore(5));
+			fb.getScores();
+			EvsarixController.GetInstance().enabled = true;
 			t.PlayToGameOver();
 			Assert.Contains("Facebook.ExecuteApi POST me/scores {\"score\":\"" + PlayerData.highestScore + "\"}", t.Log);
 			Assert.Equal(0, PlayerData.pendToPostHighestScore);
+
+			// Scores asked for while a post is in flight come after it, with it.
+			List<FBLeaderboardController.ScoreInfo> got = null;
+			FBLeaderboardController.OnScoresGet += list => got = list;
+			fb.postScore(PlayerData.highestScore + 1);
+			fb.getScores();
+			t.Run("wait 0.1");
+			Assert.Equal((PlayerData.highestScore + 1).ToString(), got[0].score);
 		}
 	}
 
 	[Fact]
 	public void PendingScoreStaysWhenItsPostFails()
 	{
-		using (TestGame t = new TestGame())
+		using (TestGame t = new TestGame(info => info.canContinue = false))
 		{
 			PlayerData.pendToPostHighestScore = 1234;
 			t.Run("click FBRanking", "click FB Scores");
@@ -89,6 +103,13 @@ public class FacebookReferralTests
 			FBLeaderboardController.GetInstance().OnFacebookApiFail(new Evsarix.Facebook.FacebookApiException("(#200) publish_actions not granted"), null);
 			t.Run("wait 0.2");
 			Assert.Equal(1234, PlayerData.pendToPostHighestScore);
+
+			// So does a new high score whose post, sent at once, fails.
+			GameController.OnNewHighscore += s => FBLeaderboardController.GetInstance().OnFacebookApiFail(new Evsarix.Facebook.FacebookApiException("(#200) publish_actions not granted"), null);
+			t.Run("click MainMenu");
+			t.PlayToGameOver();
+			Assert.Contains("Facebook.ExecuteApi POST me/scores {\"score\":\"" + PlayerData.highestScore + "\"}", t.Log);
+			Assert.Equal(PlayerData.highestScore, PlayerData.pendToPostHighestScore);
 		}
 	}
 

@@ -153,6 +153,19 @@ public class MenusTests
 			t.Run("click CharStoreToStart", "wait 1.5");
 			Assert.Equal(S.playing, t.Game.currentGameState);
 		}
+		// A character with the default idle alone plays it.
+		using (TestGame t = new TestGame())
+		{
+			foreach (GameObject c in t.Game.characters)
+			{
+				PlayerController pc = c.GetComponent<PlayerController>();
+				pc.clipsIdle = pc.clipsIdle.GetRange(0, 1);
+			}
+			List<string> played = new List<string>();
+			PlayerController.OnStartAnimation += c => played.Add(c);
+			t.Run("click CharacterStore", "click Poke", "wait 3");
+			Assert.Equal("idle_0", played[0]);
+		}
 	}
 
 	[Fact]
@@ -263,6 +276,10 @@ public class MenusTests
 			UILabel label = GameObject.Find("title_tap_to_start").GetComponent<UILabel>();
 			Assert.Equal("Tap to start", label.text);
 			Assert.Same(LocalizedFontSettings.Fonts["English"], label.font);
+			Localization loc = Localization.instance;
+			loc.languages = new[] { loc.languages[0], new TextAsset("Other", "title_tap_to_start = Other start") };
+			loc.currentLanguage = "Other";
+			Assert.Equal("Other start", label.text);
 			Assert.Contains("[VersionLabel: v1.0]", Show.Text());
 		}
 	}

@@ -124,6 +124,23 @@ public class RunTests
 		{
 			Assert.Contains("The pad is not shown", t.Run("press Up"));
 		}
+		// A swipe that starts between the invalid-bounds markers is ignored.
+		using (TestGame t = Run(null, () =>
+		{
+			InputController input = InputController.GetInstance();
+			input.checkInvalidBounds = true;
+			input.TLInvalid = new GameObject("TLInvalid").transform;
+			input.BRInvalid = new GameObject("BRInvalid").transform;
+			input.TLInvalid.parent = input.BRInvalid.parent = Camera.main.transform;
+			input.TLInvalid.localPosition = new Vector3(-3, 2, 5);
+			input.BRInvalid.localPosition = new Vector3(3, -2, 5);
+		}))
+		{
+			t.Run("swipe up");
+			Assert.Equal(0, M.playerJump);
+			t.Run("key UpArrow");
+			Assert.True(M.playerJump > 0);
+		}
 	}
 
 	[Fact]
@@ -326,7 +343,14 @@ public class RunTests
 		{
 			bool picked = false;
 			PowerupsController.PowerupEvent += (type, at, value) => picked = true;
-			Assert.True(t.RunUntil(() => picked, 5));
+			// The pickup adds its 30 once, not once a runner.
+			Assert.True(t.RunUntil(() =>
+			{
+				if (!picked)
+					t.Game._CurrentStamina = 40;
+				return picked;
+			}, 5));
+			Assert.InRange(t.Game._CurrentStamina, 69, 70);
 			t.Run("wait 1.6");
 			t.Game._CurrentStamina = 50;
 			string show = t.Run("wait 0.6", "show");

@@ -66,8 +66,8 @@ public static class Program
 			Message("OnApplicationFocus", arg == "on");
 			break;
 		case "quit":
-			Message("OnApplicationQuit", null);
 			Application.Quit();
+			Message("OnApplicationQuit", null);
 			break;
 		case "ads":
 			Evsarix.Takeover.Takeovers.AdsOn = arg == "on";
@@ -161,6 +161,10 @@ public static class Program
 		{
 			go.BroadcastMessage(message, arg);
 		}
-		Engine.Step(StepTime);
+		// No frame runs after a quit.
+		if (!Application.isQuitRequested)
+		{
+			Engine.Step(StepTime);
+		}
 	}
 }

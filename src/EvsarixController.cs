@@ -248,8 +248,10 @@ public class EvsarixController : MonoBehaviour
 
 		reportEventsRunning = true;
 
-		//wait a bit to see if user is currently in the middle of playing / transitioning to a new view
-		yield return new WaitForFixedUpdate();
+		//wait a bit to see if user is currently in the middle of playing / transitioning to a new view,
+		//unless a pause or quit sends at once
+		if(reportEventsWaitFrames)
+			yield return new WaitForFixedUpdate();
 
 		// Events are sent last-in first-out, because each pass takes the end of the list. Plain
 		// events are all sent before any events with parameters.

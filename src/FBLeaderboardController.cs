@@ -300,14 +300,14 @@ public class FBLeaderboardController : MonoBehaviour,IEvsarixCallback, IFacebook
 		if(Evsarix.Facebook.Facebook.IsLoggedIn())
 		{
 			LogController.Log("get scores");
-			ArrayList permissions					= new ArrayList ();
+			List<string> permissions				= new List<string>();
 			permissions.Add("user_games_activity");
 			permissions.Add("user_friends");
 			if(EvsarixController.GetInstance().enabled)
 			{
 				// Set before the request so the response is parsed as scores.
 				_pendingApi	= "getScore";
-				Evsarix.Facebook.Facebook.ExecuteApi(AppConfigController.GetCurrentAppConfig().facebookID + "/scores", new Hashtable(), new List<string>(), HttpMethod.GET, null);
+				Evsarix.Facebook.Facebook.ExecuteApi(AppConfigController.GetCurrentAppConfig().facebookID + "/scores", new Hashtable(), permissions, HttpMethod.GET, null);
 				AppEvents.Report ("getScores");
 			}
 		}

@@ -1658,6 +1658,8 @@ public class GameController : MonoBehaviour
 			{
 				if(AppConfigController.GetCurrentAppConfig().platform == Platform.Google)
 				{
+					changeGameState(gameState.missions);
+					SetGUIStates();
 				}
 				else
 				{
@@ -2294,7 +2296,7 @@ public class GameController : MonoBehaviour
 		else if(_CurrentScore < 75000000)
 			return "50000000 - 74999999";
 		else if(_CurrentScore < 100000000)
-			return "75000000 - 999999999";
+			return "75000000 - 99999999";
 		else if(_CurrentScore < 250000000)
 			return "100000000 - 249999999";
 		else if(_CurrentScore < 500000000)

@@ -901,7 +901,7 @@ public class PlayerController : MonoBehaviour {
 		if (_angelic > 0) {
 			// Wings fade at 0.05 per second, so a value of 1 from enableWings lasts 20 seconds.
 			_angelic -= Time.deltaTime * 0.05f;
-			if (_angelic <= 0) {
+			if (_angelic <= 0 && angelWings != null) {
 				angelWings.SetActiveRecursively(false);
 			}
 		}

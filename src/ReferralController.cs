@@ -215,7 +215,7 @@ public class ReferralController : MonoBehaviour, IEvsarixCallback, Evsarix.Faceb
 			return;
 		}
 		
-		if( verifyReferralCode(s) && !PlayerData.referralSubmittedCodes.Contains(s) ) {
+		if( verifyReferralCode(s) && !PlayerData.referralSubmittedCodes.ToLower().Contains(s.ToLower()) ) {
 			PlayerData.referralSubmittedCodes = PlayerData.referralSubmittedCodes+s+"_";
 			
 			if( OnVerificationSucceeded != null )

@@ -60,6 +60,7 @@ public class FacebookReferralTests
 			Assert.Equal(PlayerData.highestScore, PlayerData.pendToPostHighestScore);
 			string log = t.Run("click BackMenuFromGameOver", "click FBRanking", "click FB Scores", "wait 0.2");
 			Assert.Contains("Facebook.ExecuteApi POST me/scores", log);
+			Assert.Contains("/scores {} [user_games_activity,user_friends]", t.Log);
 			Assert.Equal(0, PlayerData.pendToPostHighestScore);
 			Assert.Contains("[FBRank1: 1. Local Player " + PlayerData.highestScore + "]", Show.Text());
 		}

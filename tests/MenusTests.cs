@@ -31,6 +31,10 @@ public class MenusTests
 				Assert.Equal(S.startMenu, t.Game.currentGameState);
 				Assert.True(Shown("Panel Title") && !Shown("Panel " + panels[i]), buttons[i]);
 			}
+			AppConfigController.GetCurrentAppConfig().platform = Platform.Google;
+			t.Run("click Mission");
+			Assert.Equal(S.missions, t.Game.currentGameState);
+			t.Run("click MainMenu");
 			t.Run("click Options", "click Stats");
 			Assert.True(Shown("Panel Stats"));
 			t.Run("key Escape");

@@ -104,7 +104,7 @@ namespace Evsarix.Facebook
 			else
 				error = new FacebookApiException("Unknown graph call: " + method + " " + graphPath);
 
-			Debug.Log("Facebook.ExecuteApi " + method + " " + graphPath + " " + Evsarix.ToJson(parameters) + ": " + (error == null ? Evsarix.ToJson(result) : error.Message));
+			Debug.Log("Facebook.ExecuteApi " + method + " " + graphPath + " " + Evsarix.ToJson(parameters) + " [" + string.Join(",", permissions ?? new List<string>()) + "]: " + (error == null ? Evsarix.ToJson(result) : error.Message));
 			Evsarix.Later(() =>
 			{
 				if (error == null)

@@ -7,10 +7,10 @@ public static class ScreenHelper {
 	/// </summary>
 	public static Rect screenRect(float tx, float ty, float tw, float th)
 	{
-		float x = (float)tx * (float)Screen.width;
-		float y = (float)ty * (float)Screen.height;
-		float w = (float)tw * (float)Screen.width;
-		float h = (float)th * (float)Screen.height;
+		float x = tx * Screen.width;
+		float y = ty * Screen.height;
+		float w = tw * Screen.width;
+		float h = th * Screen.height;
 		
 		return new Rect(x, y, w, h);
 	}

@@ -455,9 +455,7 @@ public class CoinsController : MonoBehaviour {
             return null;
         }
 
-        var item = (StaticModel_PoolItem)pool.fetch();
-
-        return item;
+        return (StaticModel_PoolItem)pool.fetch();
     }
 
     /// <summary>
@@ -472,9 +470,7 @@ public class CoinsController : MonoBehaviour {
             return null;
         }
 
-        var item = (StaticModel_PoolItem)pool.fetch();
-
-        return item;
+        return (StaticModel_PoolItem)pool.fetch();
     }
 
     #endregion

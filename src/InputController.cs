@@ -64,13 +64,13 @@ public class InputController : MonoBehaviour {
 		// instead.
 		if(Screen.dpi == 0)
 		{
-			dpc = (float)Screen.width/20f;
+			dpc = Screen.width/20f;
 		}
 		else
 		{
 			// dpc is pixels per centimetre, scaled by 2.2 rather than 2.54; e.g. 320 dpi gives
 			// about 145 px.
-			dpc = (float)Screen.dpi/2.2f;
+			dpc = Screen.dpi/2.2f;
 		}
 		
 		

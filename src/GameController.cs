@@ -689,7 +689,7 @@ public class GameController : MonoBehaviour
 		playerControllers.Clear();
 
 		playerHolder = new GameObject();
-		PlayerMovement pm = playerHolder.AddComponent<PlayerMovement>() as PlayerMovement;
+		PlayerMovement pm = playerHolder.AddComponent<PlayerMovement>();
 		PlayerController.OnBoostStarted += pm.onBoostStarted;
 		pm.gameController = this;
 		pm.football = Instantiate(FootballPrefab) as GameObject;
@@ -916,7 +916,6 @@ public class GameController : MonoBehaviour
 			int oldCoinCommonCount = _NormalCoinsCollected / 100;
 			int powerUpCount = numPowerupsCollected;
 
-			int oldScore = _CurrentScore;
 			// The score is the run multiplier times a weighted sum. For example, with multiplier
 			// 2, distance 1000, 40 coins, one level-1 star with bonus 100, 250 normal coins (2
 			// full hundreds), 3 power-ups and no other stars: 2 * (1000 + 200 + 100 + 1000 + 75) =
@@ -1394,7 +1393,6 @@ public class GameController : MonoBehaviour
 
     public void ResetPlayers()
     {
-        int i = 0;
 		lifeLeft = 3;
 
         foreach (PlayerController pc in playerControllers)

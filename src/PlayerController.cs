@@ -585,8 +585,6 @@ public class PlayerController : MonoBehaviour {
 	public void makeInvisible(bool normalTime) {
 		_isInvisible = true;
 		
-		PlayerMovement movement = transform.parent.GetComponent<PlayerMovement>();
-		
 		// A non-normal start sets the start point back by the full invisibility distance minus 50,
 		// leaving 50 units of invisibility. Example: at distance 1000 with a 300 unit distance,
 		// the start is 750 and it ends at 1050.
